@@ -1,0 +1,21 @@
+using UnityEngine;
+
+/// <summary>
+/// Empty component that holds no attribution logic.
+/// </summary>
+public class AttributionManager : MonoBehaviour
+{
+    
+    public AttributionManager()
+    {
+    }
+	// Use this for initialization
+	void Start () {
+		
+	}
+	
+	// Update is called once per frame
+	void Update () {
+		
+	}
+}

@@ -1,0 +1,17 @@
+using UnityEngine;
+
+/// <summary>
+/// Holds no behaviour; the object acts only as a marker.
+/// </summary>
+public class DiamondPosition : MonoBehaviour
+{
+    // Use this for initialization
+    void Start()
+    {
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+    }
+}

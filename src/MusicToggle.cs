@@ -1,0 +1,19 @@
+using UnityEngine;
+
+/// <summary>
+/// Start and Update are empty, so this component does nothing at runtime.
+/// </summary>
+public class MusicToggle : MonoBehaviour
+{
+    #region PublicMethods
+
+    private void Start()
+    {
+    }
+
+    private void Update()
+    {
+    }
+
+    #endregion
+}

@@ -1,0 +1,135 @@
+using UnityEngine;
+using System.Collections;
+using System.Collections.Generic;
+
+
+/// <summary>
+/// Slides the body forward on the horizontal plane by its own integration and draws a spaced
+/// preview on the O key.
+/// </summary>
+[RequireComponent(typeof(Rigidbody))]
+public class TrajectorySimulation4 : MonoBehaviour {
+
+    [SerializeField]
+    private int pathIndex;
+    private Vector3[] pathPoints;
+    public Rigidbody PlayerGhost;
+
+    private List<Vector3> pos = new List<Vector3>();
+
+    private Rigidbody rb;
+    private Vector3 Gravity;
+    private float Mass;
+    private float Drag;
+    public int MaxPoints = 500;
+    public int force = 100;
+    private Vector3 orgpos;
+
+    private bool stop;
+    private Vector3 velocity;
+
+    private bool en;
+    void Start()
+    {
+        orgpos = transform.position;
+    }
+
+    void FixedUpdate()
+    {
+        rb = GetComponent<Rigidbody>();
+        Gravity = Physics.gravity;
+        Mass = rb.mass;
+        Drag = rb.drag;
+        rb.useGravity = true;
+
+        if (Input.GetKeyDown(KeyCode.O))
+        {
+            // Drawn only on key press; the array argument is never written by GetPositions here.
+            GetPositions(transform.position, Vector3.forward, 0.01f, new Vector3[300]);
+        }
+        if (Input.GetMouseButtonDown(0))
+        {
+            velocity = (Vector3.forward * force / Mass);
+            en = true;
+        }
+
+        // Once clicked, movement runs every physics step with no stop condition.
+        if(en)
+        {
+            velocity += Gravity * Time.fixedDeltaTime;
+            velocity *= Mathf.Clamp01((1f - Drag * Time.fixedDeltaTime));
+            // Vertical velocity is dropped, so gravity only feeds drag here and the body keeps its
+            // height.
+            rb.transform.position += new Vector3(velocity.x, 0, velocity.z)*Time.fixedDeltaTime;
+        }
+    }
+
+    IEnumerator Sample()
+    {
+        pos.Clear();
+        LineRenderer line = gameObject.GetComponent<LineRenderer>();
+        line.positionCount = 0;
+        while (PlayerGhost.velocity != Vector3.zero && PlayerGhost.velocity.sqrMagnitude > 0.1f)
+        {
+            Debug.LogError(PlayerGhost.velocity.sqrMagnitude);
+            pos.Add(PlayerGhost.position);
+            line.positionCount = line.positionCount + 1;
+            line.SetPosition(line.positionCount - 1, PlayerGhost.position);
+            yield return new WaitForSeconds(0.15f);
+        }
+    }
+    /// <summary>
+    /// Adds a line point only after at least 0.4 units of forward travel, so the line has even
+    /// spacing; always steps MaxPoints times with no floor check.
+    /// </summary>
+    public int GetPositions(Vector3 startPos, Vector3 direction, float yFloor, Vector3[] positions)
+    {
+        LineRenderer line = gameObject.GetComponent<LineRenderer>();
+        line.positionCount = 0;
+        float tFlightTime = Time.fixedDeltaTime;
+        int num = positions.Length;
+        int numToFire = 0;
+        Vector3 velocity = direction * this.force / Mass;
+        Vector3 lastPos = startPos;
+
+        for (; numToFire < MaxPoints; numToFire++)
+        {
+            velocity += Gravity * tFlightTime;
+            velocity *= Mathf.Clamp01((1f - Drag * tFlightTime));
+            lastPos += velocity * tFlightTime;
+            // Starting diff at 1 makes the very first step always add a point.
+            float diff = 1;
+            if(line.positionCount>0)
+            {
+                // Only z is compared, so a path that does not move forward past 0.4 per step adds
+                // no points after the first.
+                diff = lastPos.z- line.GetPosition(line.positionCount-1).z;
+                Debug.LogError(diff);
+
+            }
+            if (diff>0.4f)
+            {
+                line.positionCount = line.positionCount+1;
+                line.SetPosition(line.positionCount-1, new Vector3(lastPos.x, startPos.y, lastPos.z));
+            }
+        }
+        return numToFire;
+    }
+
+    private void DrawTraject(Vector3 i_StartPos, Vector3 i_StartVelocity)
+    {
+        LineRenderer l_Renderer = gameObject.GetComponent<LineRenderer>();
+        l_Renderer.positionCount = MaxPoints;
+        Vector3 l_CurrentVertex = i_StartPos;
+        Vector3 l_Velocity = i_StartVelocity;
+        Vector3 l_Gravity = new Vector3(Physics.gravity.x, Physics.gravity.y, Physics.gravity.z);
+
+        for (int i = 0; i < l_Renderer.positionCount; i++)
+        {
+            l_Renderer.SetPosition(i, l_CurrentVertex);
+            l_Velocity += l_Gravity * Time.fixedDeltaTime;
+
+            l_CurrentVertex += Vector3.forward * force * Time.fixedDeltaTime;
+        }
+    }
+}
