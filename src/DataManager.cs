@@ -311,6 +311,10 @@ public class DataManager : Singleton<DataManager>
     public override void Awake()
     {
         base.Awake();
+        if (Instance != this)
+        {
+            return;
+        }
 
         GameAnalytics.SetBuildAllPlatforms(Application.version);
         GameAnalytics.Initialize();

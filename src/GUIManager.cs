@@ -197,6 +197,8 @@ public class GUIManager : Singleton<GUIManager>
 
             if (GameManager.Instance.CurrentGame != GameManager.Instance.GiftGame)
                 FlyInTween();
+
+            GameManager.Instance.InitGame(GameManager.Instance.CurrentGame);
         }
     }
 

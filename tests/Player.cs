@@ -1,0 +1,82 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// A device with the game installed: a fresh save folder and server file each, the Player run
+/// frame by frame, and everything printed kept in Lines.
+/// </summary>
+public sealed class Player : IDisposable
+{
+    private static readonly string[] s_Settings =
+    {
+        "BOWLING_DATA_PATH", "BOWLING_SERVER_DATA", "BOWLING_PLATFORM", "BOWLING_REMOTE_SETTINGS", "BOWLING_SOCIAL_USER", "BOWLING_FB_INVITES"
+    };
+
+    public readonly List<string> Lines = new List<string>();
+    public readonly string Folder;
+    public Host Host;
+
+    public Player(params string[] i_Settings)
+    {
+        Folder = Directory.CreateTempSubdirectory("bowling-test").FullName;
+        foreach (string setting in s_Settings)
+        {
+            Environment.SetEnvironmentVariable(setting, null);
+        }
+        Environment.SetEnvironmentVariable("BOWLING_DATA_PATH", Path.Combine(Folder, "save"));
+        Environment.SetEnvironmentVariable("BOWLING_SERVER_DATA", Path.Combine(Folder, "server.json"));
+        for (int i = 0; i + 1 < i_Settings.Length; i += 2)
+        {
+            Environment.SetEnvironmentVariable(i_Settings[i], i_Settings[i + 1]);
+        }
+        Engine.Output = Lines.Add;
+        Launch();
+    }
+
+    /// <summary>
+    /// Starts the program again over the same save folder.
+    /// </summary>
+    public void Launch(string i_Scene = GameScene.k_Name)
+    {
+        Host = new Host(false);
+        Host.Start(i_Scene);
+        Host.Frames(1);
+    }
+
+    /// <summary>
+    /// Runs the commands and returns what they printed.
+    /// </summary>
+    public string Do(params string[] i_Commands)
+    {
+        int start = Lines.Count;
+        foreach (string command in i_Commands)
+        {
+            Host.Frames(Host.Execute(command));
+        }
+        return string.Join("\n", Lines.Skip(start));
+    }
+
+    public string Show() { return Host.Show(); }
+
+    public void Dispose()
+    {
+        Engine.Output = Console.WriteLine;
+        foreach (string setting in s_Settings)
+        {
+            Environment.SetEnvironmentVariable(setting, null);
+        }
+        try
+        {
+            Directory.Delete(Folder, true);
+        }
+        catch (IOException)
+        {
+        }
+    }
+}
