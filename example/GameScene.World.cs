@@ -12,6 +12,8 @@ public static partial class GameScene
     public const string k_Name = "Game";
     public const int k_InputLayer = 31;
     public const int k_PinsLayer = 8;
+    public const int k_BallLayer = 9;
+    public const int k_GutterLayer = 10;
     public const float k_BallRadius = 0.11f;
     public const float k_PinRadius = 0.1f;
     public const float k_PinDeckZ = 10f;
@@ -44,6 +46,7 @@ public static partial class GameScene
         {
             GameObject gutter = Make(side < 0 ? "GutterLeft" : "GutterRight", root.transform, new Vector3(side * (k_LaneHalfWidth + 0.15f), 0.2f, 6f));
             gutter.tag = Tags.LaneSide;
+            gutter.layer = k_GutterLayer;
             Box(gutter, new Vector3(0.3f, 0.4f, 16f), false);
         }
 
@@ -58,6 +61,12 @@ public static partial class GameScene
         GameObject backFloor = Make("GameOverFloorBack", root.transform, new Vector3(0f, 0.2f, -1.5f));
         backFloor.Add<GameOverFloor>();
         Box(backFloor, new Vector3(4f, 1f, 1f), true);
+        foreach (float side in new[] { -1f, 1f })
+        {
+            GameObject sideFloor = Make(side < 0 ? "GameOverFloorLeft" : "GameOverFloorRight", root.transform, new Vector3(side * 2.5f, 0.2f, 6f));
+            sideFloor.Add<GameOverFloor>();
+            Box(sideFloor, new Vector3(1f, 1f, 16f), true);
+        }
 
         GameObject pool = Make("PinPool", root.transform);
         game.PinPool = pool.Add<PinPool>();
@@ -135,6 +144,7 @@ public static partial class GameScene
     {
         GameObject go = Make("BowlingBall", null, new Vector3(0f, k_BallRadius, 0f));
         go.tag = Tags.Player;
+        go.layer = k_BallLayer;
         Rigidbody body = go.Add<Rigidbody>();
         body.useGravity = false;
         body.mass = 7f;
@@ -158,7 +168,7 @@ public static partial class GameScene
         List<MeshRenderer> renderers = new List<MeshRenderer>();
         for (int i = 0; i < 10; i++)
         {
-            renderers.Add(Make(string.Format("Dot-{0}", i + 1), parent.transform).Add<MeshRenderer>());
+            renderers.Add(Make(string.Format("Dot-{0}", i + 1), parent.transform, Vector3.zero, false).Add<MeshRenderer>());
         }
         parent.Add<DotsTrajectoryBolding>().Renderers = renderers.ToArray();
         dots.DotsParent = parent.transform;

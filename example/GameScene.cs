@@ -11,6 +11,9 @@ public static partial class GameScene
     public static void Build()
     {
         LayerMask.Names[k_PinsLayer] = "Pins";
+        LayerMask.Names[k_BallLayer] = "Ball";
+        LayerMask.Names[k_GutterLayer] = "Gutter";
+        Physics.IgnoreLayerCollision(k_BallLayer, k_GutterLayer);
 
         GameObject dataGo = Make("DataManager", null);
         dataGo.Add<DataManager>().IsPersistent = true;

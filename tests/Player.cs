@@ -64,6 +64,25 @@ public sealed class Player : IDisposable
 
     public string Show() { return Host.Show(); }
 
+    /// <summary>
+    /// Pull back straight down the screen, then tap: the ball runs down the middle of the lane.
+    /// </summary>
+    public string ThrowStraight() { return Do("down 540 400", "move 540 300", "move 540 200", "up", "down 540 400", "up"); }
+
+    /// <summary>
+    /// Pull back to the right: the ball leaves the lane on the left and misses.
+    /// </summary>
+    public string ThrowWide() { return Do("down 540 400", "move 600 300", "move 640 200", "up", "down 540 400", "up"); }
+
+    /// <summary>
+    /// Saves the tutorial as done and starts the program again.
+    /// </summary>
+    public void SkipTutorial()
+    {
+        DataManager.Instance.HasDoneTutorial = true;
+        Launch();
+    }
+
     public void Dispose()
     {
         Engine.Output = Console.WriteLine;

@@ -215,6 +215,28 @@ namespace UnityEngine
         private const float k_TipRate = 3f;
 
         private static readonly HashSet<long> s_Contacts = new HashSet<long>();
+        private static readonly HashSet<int> s_IgnoredLayers = new HashSet<int>();
+
+        /// <summary>
+        /// The project's collision matrix: colliders on the two layers pass through each other.
+        /// </summary>
+        public static void IgnoreLayerCollision(int i_Layer1, int i_Layer2, bool i_Ignore = true)
+        {
+            int key = Math.Min(i_Layer1, i_Layer2) * 32 + Math.Max(i_Layer1, i_Layer2);
+            if (i_Ignore)
+            {
+                s_IgnoredLayers.Add(key);
+            }
+            else
+            {
+                s_IgnoredLayers.Remove(key);
+            }
+        }
+
+        public static bool GetIgnoreLayerCollision(int i_Layer1, int i_Layer2)
+        {
+            return s_IgnoredLayers.Contains(Math.Min(i_Layer1, i_Layer2) * 32 + Math.Max(i_Layer1, i_Layer2));
+        }
 
         public static bool Raycast(Ray i_Ray, out RaycastHit o_Hit, float i_MaxDistance = float.PositiveInfinity, int i_LayerMask = DefaultRaycastLayers)
         {
@@ -302,7 +324,7 @@ namespace UnityEngine
                     Collider b = colliders[j];
                     Rigidbody bodyA = a.attachedRigidbody;
                     Rigidbody bodyB = b.attachedRigidbody;
-                    if ((bodyA == null && bodyB == null) || (bodyA != null && bodyA == bodyB))
+                    if ((bodyA == null && bodyB == null) || (bodyA != null && bodyA == bodyB) || GetIgnoreLayerCollision(a.gameObject.layer, b.gameObject.layer))
                     {
                         continue;
                     }
