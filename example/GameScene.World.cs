@@ -73,7 +73,7 @@ public static partial class GameScene
         List<Pin> pins = new List<Pin>();
         for (int i = 0; i < 10; i++)
         {
-            GameObject go = Make(string.Format("Pin-{0}", i + 1), pool.transform, new Vector3(0f, k_PinRadius, k_PinDeckZ));
+            GameObject go = Make(string.Format("Pin-{0}", i + 1), pool.transform, new Vector3(0f, k_BallRadius, k_PinDeckZ));
             go.tag = Tags.Pin;
             go.layer = k_PinsLayer;
             Rigidbody body = go.Add<Rigidbody>();
@@ -198,7 +198,7 @@ public static partial class GameScene
         new Vector3(-0.45f, 0f, 0.78f), new Vector3(-0.15f, 0f, 0.78f), new Vector3(0.15f, 0f, 0.78f), new Vector3(0.45f, 0f, 0.78f)
     };
 
-    private static Vector3 deck(Vector3 i_Offset) { return new Vector3(i_Offset.x, k_PinRadius, k_PinDeckZ + i_Offset.z); }
+    private static Vector3 deck(Vector3 i_Offset) { return new Vector3(i_Offset.x, k_BallRadius, k_PinDeckZ + i_Offset.z); }
 
     /// <summary>
     /// A level's markers, in the pin pool's frame: pins, diamonds and at most one obstacle.

@@ -84,6 +84,8 @@ public static partial class GameScene
         input.m_curveMaxForce = 10f;
         input.DistanceToCountAsInputDrag = 0.2f;
         input.DistanceToAnotherDrawPosition = 0.3f;
+        input.m_drawForceMultiplier = 20f;
+        input.m_drawCurveMultiplier = 0.05f;
 
         buildUi(game, iap, ball, dots);
     }

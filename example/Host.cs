@@ -231,7 +231,9 @@ public class Host
             Engine.Print(string.Format("[Call] no {0} on {1}", i_Words[2], i_Words[1]));
             return;
         }
-        object[] args = method.GetParameters().Select((p, i) => Convert.ChangeType(i_Words[i + 3], p.ParameterType, CultureInfo.InvariantCulture)).ToArray();
+        object[] args = method.GetParameters().Select((p, i) => p.ParameterType.IsEnum
+            ? Enum.Parse(p.ParameterType, i_Words[i + 3])
+            : Convert.ChangeType(i_Words[i + 3], p.ParameterType, CultureInfo.InvariantCulture)).ToArray();
         Engine.Print("[Call] " + i_Words[1] + " " + i_Words[2]);
         try
         {

@@ -75,9 +75,15 @@ public class InputManager : Singleton<InputManager>
     }
     public void OnTouchUp()
     {
-        // -1 marks release. PowerAndAimInput runs here once for the release and increments the
-        // counter to 0, which stops Update from processing further frames.
+        // -1 marks release. The mode's input runs here once for the release and the counter ends
+        // at 0, which stops Update from processing further frames.
         m_TouchDownCounter = -1;
+        if (Singleton<GameManager>.Instance.InputMode == InputMode.Draw)
+        {
+            DrawInput();
+            m_TouchDownCounter = 0;
+            return;
+        }
         PowerAndAimInput();
     }
 

@@ -83,8 +83,14 @@ public sealed class Player : IDisposable
         Launch();
     }
 
+    public static GameObject Find(string i_Name)
+    {
+        return Engine.AllObjects().First(go => go.name == i_Name);
+    }
+
     public void Dispose()
     {
+        File.WriteAllLines("/tmp/last-test.txt", Lines);
         Engine.Output = Console.WriteLine;
         foreach (string setting in s_Settings)
         {
