@@ -14,6 +14,18 @@ public static partial class GameScene
         return Ui(i_Name, i_Canvas, i_Active);
     }
 
+    private static void catalog()
+    {
+        foreach (int amount in new[] { 150, 350, 500, 750 })
+        {
+            ProductCatalog.Add(string.Format("{0}_diamonds", amount), ProductType.Consumable);
+        }
+        ProductCatalog.Add("3_items_pack", ProductType.Consumable);
+        ProductCatalog.Add("unlock_all", ProductType.NonConsumable);
+        ProductCatalog.Add("no_ads_iap", ProductType.NonConsumable);
+        ProductCatalog.Add("unlimited_lives", ProductType.NonConsumable);
+    }
+
     private static Button iapButton(string i_Name, Transform i_Parent, string i_ProductId, IAPManager i_Iap, bool i_IsRestore = false)
     {
         Button button = Button(i_Name, i_Parent, () => i_Iap.SetIsRestore(i_IsRestore));
@@ -55,6 +67,7 @@ public static partial class GameScene
 
     private static void buildUi(GameManager i_Game, IAPManager i_Iap, BowlingBall i_Ball, TrajectoryDesigner i_Dots)
     {
+        catalog();
         Transform canvas = Ui("Canvas", null).transform;
         GUIManager gui = canvas.gameObject.Add<GUIManager>();
         Screens screens = new Screens();

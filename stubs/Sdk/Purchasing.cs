@@ -18,6 +18,23 @@ namespace UnityEngine.Purchasing
         Unknown
     }
 
+    public enum ProductType
+    {
+        Consumable,
+        NonConsumable,
+        Subscription
+    }
+
+    /// <summary>
+    /// The products the game sells, as the IAP catalog lists them.
+    /// </summary>
+    public static class ProductCatalog
+    {
+        internal static readonly System.Collections.Generic.Dictionary<string, ProductType> s_Types = new System.Collections.Generic.Dictionary<string, ProductType>();
+
+        public static void Add(string i_Id, ProductType i_Type) { s_Types[i_Id] = i_Type; }
+    }
+
     public enum IAPButtonType
     {
         Purchase,
@@ -59,6 +76,8 @@ namespace UnityEngine.Purchasing
 
         private static bool s_AnswersPaid;
         private static int s_Transactions;
+        private static readonly System.Collections.Generic.List<string> s_Owned = new System.Collections.Generic.List<string>();
+        private static readonly System.Collections.Generic.List<IAPButton> s_Buttons = new System.Collections.Generic.List<IAPButton>();
 
         public string productId;
         public IAPButtonType buttonType = IAPButtonType.Purchase;
@@ -67,7 +86,12 @@ namespace UnityEngine.Purchasing
 
         static IAPButton()
         {
-            Engine.OnReset += () => s_AnswersPaid = false;
+            Engine.OnReset += () =>
+            {
+                s_AnswersPaid = false;
+                s_Owned.Clear();
+                s_Buttons.Clear();
+            };
         }
 
         /// <summary>
@@ -77,6 +101,10 @@ namespace UnityEngine.Purchasing
 
         private void OnEnable()
         {
+            if (!s_Buttons.Contains(this))
+            {
+                s_Buttons.Add(this);
+            }
             Button button = GetComponent<Button>();
             if (button != null)
             {
@@ -93,18 +121,44 @@ namespace UnityEngine.Purchasing
             }
         }
 
+        private void OnDestroy() { s_Buttons.Remove(this); }
+
+        private static Product product(string i_Id)
+        {
+            return new Product
+            {
+                definition = new ProductDefinition { id = i_Id, storeSpecificId = i_Id },
+                metadata = new ProductMetadata { localizedPrice = 0.99m, localizedPriceString = "$0.99" }
+            };
+        }
+
+        /// <summary>
+        /// The store hands back the account's non-consumables, each to a button that sells it.
+        /// </summary>
+        private static void restore()
+        {
+            Engine.Print(string.Format("[Store] restore: {0} purchases on this account", s_Owned.Count));
+            foreach (string id in s_Owned)
+            {
+                IAPButton seller = s_Buttons.Find(b => b.productId == id);
+                if (seller != null)
+                {
+                    Product restored = product(id);
+                    restored.hasReceipt = true;
+                    restored.transactionID = "R-" + id;
+                    seller.onPurchaseComplete.Invoke(restored);
+                }
+            }
+        }
+
         private void purchaseProduct()
         {
             if (buttonType == IAPButtonType.Restore)
             {
-                Engine.Print("[Store] restore: no purchases on this account");
+                restore();
                 return;
             }
-            Product product = new Product
-            {
-                definition = new ProductDefinition { id = productId, storeSpecificId = productId },
-                metadata = new ProductMetadata { localizedPrice = 0.99m, localizedPriceString = "$0.99" }
-            };
+            Product product = IAPButton.product(productId);
             if (!s_AnswersPaid)
             {
                 Engine.Print("[Store] " + productId + ": not paid");
@@ -113,6 +167,11 @@ namespace UnityEngine.Purchasing
             }
             product.hasReceipt = true;
             product.transactionID = "T" + (++s_Transactions);
+            ProductType type;
+            if (ProductCatalog.s_Types.TryGetValue(productId, out type) && type != ProductType.Consumable && !s_Owned.Contains(productId))
+            {
+                s_Owned.Add(productId);
+            }
             Engine.Print("[Store] " + productId + ": paid");
             onPurchaseComplete.Invoke(product);
         }
