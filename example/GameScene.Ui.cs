@@ -206,6 +206,10 @@ public static partial class GameScene
         badgeButton.onClick.AddListener(gui.ShowSocialLoginScreen);
         SocialLoginUI loginUi = badge.Add<SocialLoginUI>();
         loginUi.ProfileImage = Picture("ProfileImage", badge.transform, currentAvatar.Sprite);
+        Avatar badgeAvatar = loginUi.ProfileImage.gameObject.Add<Avatar>();
+        badgeAvatar.AvatarImage = currentAvatar;
+        badgeAvatar.AvatarImageUI = loginUi.ProfileImage;
+        badgeAvatar.UpdateImage = true;
         loginUi.AvatarImageCurrent = currentAvatar;
         loginUi.LoggedInIcon = Ui("LoggedInIcon", badge.transform, false);
         Label("RankValue", badge.transform).gameObject.Add<PlayerRankUpdater>().SocialLoginUI = loginUi;

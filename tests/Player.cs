@@ -44,6 +44,8 @@ public sealed class Player : IDisposable
     /// </summary>
     public void Launch(string i_Scene = GameScene.k_Name)
     {
+        GameManager.s_IsSocialLoginDismissed = false;
+        GameManager.s_IsRateUsDismissed = false;
         Host = new Host(false);
         Host.Start(i_Scene);
         Host.Frames(1);
