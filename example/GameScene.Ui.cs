@@ -161,10 +161,9 @@ public static partial class GameScene
         highScore.Texts = new[] { highScoreText };
         highScore.Confetti = Particles("HighScoreConfetti", highScore.transform);
 
-        GameObject bottomBar = Ui("BottomBar", hud.transform);
-        bottomBar.GetComponent<RectTransform>().anchoredPosition = new Vector2(0f, -800f);
-        bottomBar.Add<BannerPosAdjuster>().NoBannerYPosition = -900f;
-        Button("AdsTestSuiteButton", bottomBar.transform, () => AdsMediationManager.Instance.ShowTestSuiteDebugClick());
+        gui.FlyIn.anchoredPosition = new Vector2(0f, -800f);
+        flyIn.Add<BannerPosAdjuster>().NoBannerYPosition = -900f;
+        Button("AdsTestSuiteButton", hud.transform, () => AdsMediationManager.Instance.ShowTestSuiteDebugClick());
 
         #endregion
 

@@ -187,6 +187,8 @@ public class GUIManager : Singleton<GUIManager>
                 return;
             }
 
+            GameManager.Instance.InitGame(GameManager.Instance.CurrentGame);
+
             if (!GameManager.Instance.GameStarted)
             {
                 ShowRetryImages(GameManager.Instance.RetryAmount);
@@ -197,8 +199,6 @@ public class GUIManager : Singleton<GUIManager>
 
             if (GameManager.Instance.CurrentGame != GameManager.Instance.GiftGame)
                 FlyInTween();
-
-            GameManager.Instance.InitGame(GameManager.Instance.CurrentGame);
         }
     }
 
