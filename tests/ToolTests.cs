@@ -1,0 +1,79 @@
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class ToolTests
+{
+    [Fact]
+    public void InspectorButtonsAndContextMenusWorkOnTheBuiltScene()
+    {
+        using (Player player = new Player())
+        {
+            LevelManager levels = Object.FindObjectOfType<LevelManager>();
+            player.Do("call LevelManager LevelManager.RebuildLevels", "call LevelManager LevelManager.ShuffelLevelsList", "call LevelManager LevelManager.SetMaterials");
+            Assert.Equal(3, levels.LevelsConfig.Length);
+            Assert.Equal("Pin", levels.LevelsConfig[2].Levels[0].PinsTransformPositions[0].GetComponent<MeshRenderer>().sharedMaterial.name);
+
+            LevelConfig walls = levels.LevelsConfig[1];
+            walls.Levels.Clear();
+            player.Do("call Strikes-5-9 LevelConfig.RebuildLevels");
+            Assert.Equal(2, walls.Levels.Count);
+            player.Do("call Strikes-5-9 LevelConfig.SetLevelsNames", "call Strikes-5-9 LevelConfig.ShuffleLevel");
+            Assert.Equal(new[] { "Level-1", "Level-2" }, walls.Levels.Select(l => l.name).OrderBy(n => n));
+
+            Level wallLevel = walls.Levels.First(l => l.ObstaclePosition != null);
+            wallLevel.name = "WallLevel";
+            wallLevel.ObstaclePosition = null;
+            wallLevel.transform.GetChild(0).name = "headpin";
+            player.Do("call " + wallLevel.name + " Level.SetPinsTransformPositions");
+            Assert.Equal("ObstaclePosition", wallLevel.ObstaclePosition.name);
+            Assert.Equal(Tags.PinPosition, wallLevel.transform.GetChild(0).tag);
+            Assert.Equal("Pin-1", wallLevel.PinsTransformPositions[0].name);
+            Assert.Same(levels.PinsLevelEditorMesh, wallLevel.PinsTransformPositions[0].GetComponent<MeshFilter>().sharedMesh);
+
+            wallLevel.PinsTransformPositions = new PinPos[0];
+            Assert.Contains("Please set PinsTransformPositions reference", player.Do("call " + wallLevel.name + " Level.OnValidate"));
+
+            player.Do("call GameA Game.SetDiamondsName", "call PinPool PinPool.SetNames", "call StoreItems BallsPinsFlagsInfoUpdater.SetImagesAndCost");
+            Assert.Equal("Diamond-A2", GameManager.Instance.GameA.Diamonds1[1].name);
+            Assert.Equal("100", Player.Find("Cost-FireBall").GetComponent<Text>().text);
+
+            Assert.Contains("GIFT NOT READY", player.Do("call GiftButton Gift.EditorGift"));
+            DataManager.Instance.Lives = 3;
+            player.Do("call LivesTimer LivesTimer.AddTime", "call TrajectoryDesigner TrajectoryDesigner.CalculateTrajectory");
+            Assert.NotEqual(string.Empty, DataManager.Instance.GetString(eDataTypeString.TimeToNewLife));
+
+            LeaderboardUpdaterItem row = Player.Find("Row-1").GetComponent<LeaderboardUpdaterItem>();
+            row.DisplayName = null;
+            PlayButtonSound sound = Player.Find("StoreButton").GetComponent<PlayButtonSound>();
+            sound.Button = null;
+            player.Do("call Row-1 LeaderboardUpdaterItem.Reset", "call StoreButton PlayButtonSound.Reset");
+            Assert.Equal("Name", row.DisplayName.name);
+            Assert.Same(Player.Find("StoreButton").GetComponent<Button>(), sound.Button);
+        }
+    }
+
+    [Fact]
+    public void TrajectoryPrototypesDrawTheirPreviewsAndMoveTheirBodies()
+    {
+        using (Player player = new Player())
+        {
+            player.Launch(PrototypeScene.k_Name);
+            string screen = player.Show();
+            Assert.Contains("Debug lines: (-3.00, 0.50, 0.00) -> (-3.00, 0.50, 5.75), (-3.00, 0.50, 5.75) -> (-3.00, 0.50, 2.75)", screen);
+
+            player.Do("wait 0.1");
+            Assert.True(Player.Find("Simulation2").GetComponent<LineRenderer>().positionCount > 0);
+            Assert.True(Player.Find("Simulation3Ghost").transform.position.z > 0f);
+
+            player.Do("key O");
+            Assert.Equal(Player.Find("Simulation4").GetComponent<TrajectorySimulation4>().MaxPoints, Player.Find("Simulation4").GetComponent<LineRenderer>().positionCount);
+
+            player.Do("down 540 900", "up", "wait 0.2");
+            Assert.True(Player.Find("Simulation2").transform.position.z > 1f);
+            Assert.True(Player.Find("Simulation3").transform.position.z > 0.1f);
+            Assert.True(Player.Find("Simulation4").transform.position.z > 1f);
+        }
+    }
+}
