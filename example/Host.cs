@@ -21,13 +21,6 @@ public class Host
     public const int k_FramesPerSecond = 60;
     public const float k_FrameTime = 1f / k_FramesPerSecond;
 
-    private readonly bool m_RealTime;
-
-    public Host(bool i_RealTime)
-    {
-        m_RealTime = i_RealTime;
-    }
-
     public void Start(string i_Scene)
     {
         Engine.Reset();
@@ -48,21 +41,11 @@ public class Host
     }
 
     /// <summary>
-    /// Reads commands until the end of input, quit or Application.Quit. In real time, frames run at
-    /// 60 a second while commands wait their turn.
+    /// Reads commands until the end of input, quit or Application.Quit; frames run at 60 a second
+    /// in step with the wall clock while commands wait their turn.
     /// </summary>
     public void Run(TextReader i_Input)
     {
-        if (!m_RealTime)
-        {
-            string line;
-            while (!IsQuitting && (line = i_Input.ReadLine()) != null)
-            {
-                Frames(Execute(line));
-            }
-            return;
-        }
-
         BlockingCollection<string> lines = new BlockingCollection<string>();
         Thread reader = new Thread(() =>
         {

@@ -8,7 +8,7 @@ public static class Program
 {
     public static int Main(string[] i_Args)
     {
-        Host host = new Host(true);
+        Host host = new Host();
         host.Start(i_Args.Length > 0 ? i_Args[0] : GameScene.k_Name);
         host.Run(Console.In);
         return 0;

@@ -46,7 +46,7 @@ public sealed class Player : IDisposable
     {
         GameManager.s_IsSocialLoginDismissed = false;
         GameManager.s_IsRateUsDismissed = false;
-        Host = new Host(false);
+        Host = new Host();
         Host.Start(i_Scene);
         Host.Frames(1);
     }

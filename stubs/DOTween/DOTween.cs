@@ -245,8 +245,6 @@ namespace DG.Tweening
             return this;
         }
 
-        public bool IsActive() { return m_Active; }
-        public bool IsPlaying() { return m_Active && m_Playing; }
     }
 
     public class Tweener : Tween
@@ -299,7 +297,6 @@ namespace DG.Tweening
             return this;
         }
 
-        public Sequence Append(Tween i_Tween) { return Insert(m_Duration, i_Tween); }
     }
 
     internal static class Easing

@@ -137,7 +137,6 @@ namespace UnityEngine
 
         internal int m_RowIndex;
         private bool m_IsPlaying;
-        public int particleCount;
 
         public TextureSheetAnimationModule textureSheetAnimation { get { return new TextureSheetAnimationModule { m_System = this }; } }
         public bool isPlaying { get { return m_IsPlaying; } }
@@ -148,11 +147,9 @@ namespace UnityEngine
             Engine.Print("[Particles] " + name);
         }
 
-        public void Stop() { m_IsPlaying = false; }
 
         public void Emit(int i_Count)
         {
-            particleCount += i_Count;
             Engine.Print(string.Format("[Particles] {0} x{1}", name, i_Count));
         }
     }
@@ -169,7 +166,6 @@ namespace UnityEngine
     {
         public bool mute;
         public bool loop;
-        public float volume = 1f;
         public AudioClip clip;
         private bool m_IsPlaying;
 
@@ -184,7 +180,6 @@ namespace UnityEngine
             }
         }
 
-        public void Stop() { m_IsPlaying = false; }
 
         public void PlayOneShot(AudioClip i_Clip, float i_VolumeScale = 1f)
         {
@@ -228,19 +223,6 @@ namespace UnityEngine
     {
     }
 
-    [AttributeUsage(AttributeTargets.Field)]
-    public class RangeAttribute : Attribute
-    {
-        public RangeAttribute(float i_Min, float i_Max) { }
-    }
-
-    [AttributeUsage(AttributeTargets.Field)]
-    public class SpaceAttribute : Attribute
-    {
-        public SpaceAttribute() { }
-        public SpaceAttribute(float i_Height) { }
-    }
-
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
     public class RequireComponent : Attribute
     {
@@ -251,7 +233,6 @@ namespace UnityEngine
     public class CreateAssetMenuAttribute : Attribute
     {
         public string menuName;
-        public string fileName;
     }
 
     [AttributeUsage(AttributeTargets.Method)]

@@ -12,8 +12,6 @@ namespace UnityEngine
 
         public void Set(float i_X, float i_Y) { x = i_X; y = i_Y; }
 
-        public static Vector2 zero { get { return new Vector2(0, 0); } }
-        public static Vector2 one { get { return new Vector2(1, 1); } }
         public float magnitude { get { return (float)Math.Sqrt(x * x + y * y); } }
 
         public static Vector2 operator +(Vector2 a, Vector2 b) { return new Vector2(a.x + b.x, a.y + b.y); }
@@ -40,11 +38,8 @@ namespace UnityEngine
         public static Vector3 zero { get { return new Vector3(0, 0, 0); } }
         public static Vector3 one { get { return new Vector3(1, 1, 1); } }
         public static Vector3 up { get { return new Vector3(0, 1, 0); } }
-        public static Vector3 down { get { return new Vector3(0, -1, 0); } }
         public static Vector3 right { get { return new Vector3(1, 0, 0); } }
-        public static Vector3 left { get { return new Vector3(-1, 0, 0); } }
         public static Vector3 forward { get { return new Vector3(0, 0, 1); } }
-        public static Vector3 back { get { return new Vector3(0, 0, -1); } }
 
         public float this[int i_Index]
         {
@@ -63,21 +58,13 @@ namespace UnityEngine
             }
         }
 
-        public void Normalize() { this = normalized; }
 
         public static float Dot(Vector3 a, Vector3 b) { return a.x * b.x + a.y * b.y + a.z * b.z; }
         public static Vector3 Cross(Vector3 a, Vector3 b) { return new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x); }
         public static float Distance(Vector3 a, Vector3 b) { return (a - b).magnitude; }
         public static Vector3 Scale(Vector3 a, Vector3 b) { return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z); }
-        public static Vector3 Lerp(Vector3 a, Vector3 b, float t) { t = Mathf.Clamp01(t); return LerpUnclamped(a, b, t); }
         public static Vector3 LerpUnclamped(Vector3 a, Vector3 b, float t) { return a + (b - a) * t; }
         public static Vector3 Reflect(Vector3 i_Direction, Vector3 i_Normal) { return i_Direction - 2f * Dot(i_Direction, i_Normal) * i_Normal; }
-        public static Vector3 Project(Vector3 i_Vector, Vector3 i_Normal)
-        {
-            float sqr = Dot(i_Normal, i_Normal);
-            return sqr < 1e-10f ? zero : i_Normal * (Dot(i_Vector, i_Normal) / sqr);
-        }
-        public static Vector3 ProjectOnPlane(Vector3 i_Vector, Vector3 i_Normal) { return i_Vector - Project(i_Vector, i_Normal); }
 
         public static float Angle(Vector3 a, Vector3 b)
         {
@@ -139,14 +126,6 @@ namespace UnityEngine
 
         public static Quaternion Inverse(Quaternion q) { return new Quaternion(-q.x, -q.y, -q.z, q.w); }
 
-        public static Quaternion LookRotation(Vector3 i_Forward)
-        {
-            Vector3 f = i_Forward.normalized;
-            float yaw = (float)Math.Atan2(f.x, f.z) * Mathf.Rad2Deg;
-            float pitch = -(float)Math.Asin(Mathf.Clamp(f.y, -1f, 1f)) * Mathf.Rad2Deg;
-            return Euler(pitch, yaw, 0);
-        }
-
         public Vector3 eulerAngles
         {
             get
@@ -195,7 +174,6 @@ namespace UnityEngine
         public const float PI = (float)Math.PI;
         public const float Deg2Rad = PI / 180f;
         public const float Rad2Deg = 180f / PI;
-        public const float Infinity = float.PositiveInfinity;
 
         /// <summary>
         /// Unity's Clamp never throws: a max below the min returns the max when the value is above it.
@@ -229,31 +207,20 @@ namespace UnityEngine
         public static float Clamp01(float i_Value) { return Clamp(i_Value, 0f, 1f); }
         public static int Min(int a, int b) { return a < b ? a : b; }
         public static float Min(float a, float b) { return a < b ? a : b; }
-        public static int Max(int a, int b) { return a > b ? a : b; }
-        public static float Max(float a, float b) { return a > b ? a : b; }
         public static float Abs(float a) { return Math.Abs(a); }
         public static int Abs(int a) { return Math.Abs(a); }
         public static float Pow(float a, float b) { return (float)Math.Pow(a, b); }
-        public static float Sqrt(float a) { return (float)Math.Sqrt(a); }
         public static float Sin(float a) { return (float)Math.Sin(a); }
         public static float Cos(float a) { return (float)Math.Cos(a); }
-        public static float Atan2(float y, float x) { return (float)Math.Atan2(y, x); }
-        public static float Sign(float a) { return a >= 0f ? 1f : -1f; }
-        public static int RoundToInt(float a) { return (int)Math.Round(a, MidpointRounding.ToEven); }
-        public static int FloorToInt(float a) { return (int)Math.Floor(a); }
-        public static int CeilToInt(float a) { return (int)Math.Ceiling(a); }
         public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }
         public static float InverseLerp(float a, float b, float i_Value) { return a != b ? Clamp01((i_Value - a) / (b - a)) : 0f; }
         public static float Repeat(float t, float i_Length) { return Clamp(t - (float)Math.Floor(t / i_Length) * i_Length, 0f, i_Length); }
-        public static float PingPong(float t, float i_Length) { t = Repeat(t, i_Length * 2f); return i_Length - Abs(t - i_Length); }
-        public static bool Approximately(float a, float b) { return Abs(b - a) < Max(1E-06f * Max(Abs(a), Abs(b)), 1.1E-44f * 8f); }
     }
 
     public static class Random
     {
         private static System.Random s_Random = new System.Random();
 
-        public static void InitState(int i_Seed) { s_Random = new System.Random(i_Seed); }
 
         /// <summary>
         /// Integer range excludes the max; an empty range returns the min.
@@ -268,7 +235,6 @@ namespace UnityEngine
         }
 
         public static float Range(float i_Min, float i_Max) { return i_Min + (float)s_Random.NextDouble() * (i_Max - i_Min); }
-        public static float value { get { return (float)s_Random.NextDouble(); } }
     }
 
     public struct Color
@@ -283,18 +249,7 @@ namespace UnityEngine
         public static Color white { get { return new Color(1, 1, 1); } }
         public static Color black { get { return new Color(0, 0, 0); } }
         public static Color red { get { return new Color(1, 0, 0); } }
-        public static Color green { get { return new Color(0, 1, 0); } }
-        public static Color blue { get { return new Color(0, 0, 1); } }
         public static Color cyan { get { return new Color(0, 1, 1); } }
-        public static Color yellow { get { return new Color(1, 0.9215686f, 0.01568628f); } }
-        public static Color gray { get { return new Color(0.5f, 0.5f, 0.5f); } }
-        public static Color clear { get { return new Color(0, 0, 0, 0); } }
-
-        public static Color Lerp(Color a, Color b, float t)
-        {
-            t = Mathf.Clamp01(t);
-            return new Color(a.r + (b.r - a.r) * t, a.g + (b.g - a.g) * t, a.b + (b.b - a.b) * t, a.a + (b.a - a.a) * t);
-        }
 
         public static void RGBToHSV(Color i_Color, out float H, out float S, out float V)
         {

@@ -39,7 +39,6 @@ namespace UnityEngine
         public override string ToString() { return string.Format("{0} ({1})", name, GetType().FullName); }
 
         public static void Destroy(Object i_Object, float i_Delay = 0f) { Engine.Destroy(i_Object, i_Delay); }
-        public static void DestroyImmediate(Object i_Object) { Engine.DestroyNow(i_Object); }
         public static void DontDestroyOnLoad(Object i_Object) { Engine.DontDestroyOnLoad(i_Object); }
 
         public static T FindObjectOfType<T>() where T : Object
@@ -158,19 +157,6 @@ namespace UnityEngine
             return null;
         }
 
-        public static GameObject FindWithTag(string i_Tag)
-        {
-            foreach (GameObject go in Engine.AllObjects())
-            {
-                if (go.tag == i_Tag && go.activeInHierarchy)
-                {
-                    return go;
-                }
-            }
-            return null;
-        }
-
-        public static GameObject FindGameObjectWithTag(string i_Tag) { return FindWithTag(i_Tag); }
     }
 
     public class Component : Object
@@ -296,7 +282,6 @@ namespace UnityEngine
     {
         public Coroutine StartCoroutine(IEnumerator i_Routine) { return Engine.StartCoroutine(this, i_Routine); }
         public void StopCoroutine(Coroutine i_Routine) { Engine.StopCoroutine(i_Routine); }
-        public void StopAllCoroutines() { Engine.StopCoroutines(this); }
         public void Invoke(string i_MethodName, float i_Time) { Engine.Invoke(this, i_MethodName, i_Time); }
         public void CancelInvoke() { Engine.CancelInvoke(this, null); }
         public void CancelInvoke(string i_MethodName) { Engine.CancelInvoke(this, i_MethodName); }
@@ -312,12 +297,6 @@ namespace UnityEngine
             instance.name = typeof(T).Name;
             return instance;
         }
-    }
-
-    public enum Space
-    {
-        World,
-        Self
     }
 
     public class Transform : Component, IEnumerable
@@ -356,15 +335,12 @@ namespace UnityEngine
         public Vector3 lossyScale { get { return m_Parent == null ? m_LocalScale : Vector3.Scale(m_Parent.lossyScale, m_LocalScale); } }
 
         public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
-        public Vector3 localEulerAngles { get { return m_LocalRotation.eulerAngles; } set { m_LocalRotation = Quaternion.Euler(value); } }
 
         public Vector3 forward { get { return rotation * Vector3.forward; } }
         public Vector3 up { get { return rotation * Vector3.up; } }
         public Vector3 right { get { return rotation * Vector3.right; } }
 
         public Vector3 TransformPoint(Vector3 i_Point) { return position + rotation * Vector3.Scale(lossyScale, i_Point); }
-        public Vector3 TransformDirection(Vector3 i_Direction) { return rotation * i_Direction; }
-        public Vector3 InverseTransformDirection(Vector3 i_Direction) { return Quaternion.Inverse(rotation) * i_Direction; }
 
         public Vector3 InverseTransformPoint(Vector3 i_Point)
         {
@@ -423,7 +399,6 @@ namespace UnityEngine
             m_Parent.m_Children.Insert(Mathf.Clamp(i_Index, 0, m_Parent.m_Children.Count), this);
         }
 
-        public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
         public void SetAsFirstSibling() { SetSiblingIndex(0); }
 
         public Transform Find(string i_Name)
@@ -438,32 +413,12 @@ namespace UnityEngine
             return null;
         }
 
-        public void Rotate(Vector3 i_Euler, Space i_Space = Space.Self)
-        {
-            Quaternion delta = Quaternion.Euler(i_Euler);
-            if (i_Space == Space.Self)
-            {
-                m_LocalRotation = m_LocalRotation * delta;
-            }
-            else
-            {
-                rotation = delta * rotation;
-            }
-        }
-
-        public void Translate(Vector3 i_Translation, Space i_Space = Space.Self)
-        {
-            position += i_Space == Space.Self ? TransformDirection(i_Translation) : i_Translation;
-        }
-
-        public void LookAt(Vector3 i_Point) { rotation = Quaternion.LookRotation(i_Point - position); }
 
         public IEnumerator GetEnumerator() { return new List<Transform>(m_Children).GetEnumerator(); }
     }
 
     public class RectTransform : Transform
     {
-        public Vector2 sizeDelta = new Vector2(100, 100);
 
         public Vector2 anchoredPosition
         {

@@ -7,13 +7,6 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum ForceMode
-    {
-        Force,
-        Impulse,
-        VelocityChange,
-        Acceleration
-    }
 
     public class Rigidbody : Component
     {
@@ -29,21 +22,6 @@ namespace UnityEngine
         {
             get { return transform.position; }
             set { transform.position = value; }
-        }
-
-        public void AddForce(Vector3 i_Force, ForceMode i_Mode = ForceMode.Force)
-        {
-            if (isKinematic)
-            {
-                return;
-            }
-            switch (i_Mode)
-            {
-                case ForceMode.Force: velocity += i_Force * (Time.fixedDeltaTime / mass); break;
-                case ForceMode.Acceleration: velocity += i_Force * Time.fixedDeltaTime; break;
-                case ForceMode.Impulse: velocity += i_Force / mass; break;
-                default: velocity += i_Force; break;
-            }
         }
     }
 

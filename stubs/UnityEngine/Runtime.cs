@@ -12,11 +12,8 @@ namespace UnityEngine
         public static float deltaTime;
         public static float fixedTime;
         public static float fixedDeltaTime = 0.02f;
-        public static float timeScale = 1f;
         public static int frameCount;
 
-        public static float unscaledDeltaTime { get { return deltaTime; } }
-        public static float realtimeSinceStartup { get { return time; } }
 
         internal static void BeginFrame(float i_DeltaTime)
         {
@@ -42,8 +39,6 @@ namespace UnityEngine
     {
         None,
         Escape,
-        Space,
-        Return,
         A, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z
     }
 
@@ -79,11 +74,7 @@ namespace UnityEngine
         }
 
         public static bool GetKeyDown(KeyCode i_Key) { return s_KeysDown.Contains(i_Key); }
-        public static bool GetKey(KeyCode i_Key) { return s_KeysDown.Contains(i_Key); }
         public static bool GetMouseButtonDown(int i_Button) { return i_Button == 0 && s_MouseDown; }
-        public static bool GetMouseButtonUp(int i_Button) { return i_Button == 0 && s_MouseUp; }
-        public static bool GetMouseButton(int i_Button) { return i_Button == 0 && s_MouseHeld; }
-        public static int touchCount { get { return s_MouseHeld ? 1 : 0; } }
 
         internal static void EndFrame()
         {
@@ -97,8 +88,6 @@ namespace UnityEngine
     {
         public float fieldOfView = 60f;
         public Color backgroundColor = Color.black;
-        public float nearClipPlane = 0.3f;
-        public float farClipPlane = 1000f;
 
         public static Camera main
         {
@@ -136,13 +125,6 @@ namespace UnityEngine
             float x = local.x / (local.z * tanHalfFov * aspect);
             float y = local.y / (local.z * tanHalfFov);
             return new Vector3((x + 1f) * 0.5f * Screen.width, (y + 1f) * 0.5f * Screen.height, local.z);
-        }
-
-        public Vector3 ScreenToWorldPoint(Vector3 i_Position)
-        {
-            Ray ray = ScreenPointToRay(i_Position);
-            Vector3 forward = transform.forward;
-            return ray.origin + ray.direction * (i_Position.z / Vector3.Dot(ray.direction, forward));
         }
     }
 
@@ -211,7 +193,6 @@ namespace UnityEngine
         public static List<string> Lines { get { return s_Lines; } }
 
         public static void Log(object i_Message) { Engine.Print("[Log] " + i_Message); }
-        public static void LogWarning(object i_Message) { Engine.Print("[Warning] " + i_Message); }
         public static void LogError(object i_Message) { Engine.Print("[Error] " + i_Message); }
         public static void LogFormat(string i_Format, params object[] i_Args) { Log(string.Format(i_Format, i_Args)); }
         public static void LogErrorFormat(string i_Format, params object[] i_Args) { LogError(string.Format(i_Format, i_Args)); }
@@ -247,7 +228,6 @@ namespace UnityEngine
             return s_Values.TryGetValue(i_Key, out value) ? value : i_Default;
         }
 
-        public static bool HasKey(string i_Key) { return s_Values.ContainsKey(i_Key); }
         public static void DeleteAll() { s_Values.Clear(); }
         public static void Save() { }
     }

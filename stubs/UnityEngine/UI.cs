@@ -76,7 +76,6 @@ namespace UnityEngine.UI
     public class Text : Graphic
     {
         public string text = string.Empty;
-        public int fontSize = 14;
     }
 
     public class Image : Graphic
@@ -94,17 +93,15 @@ namespace UnityEngine.UI
     {
         public float alpha = 1f;
         public bool interactable = true;
-        public bool blocksRaycasts = true;
     }
 
     public struct ColorBlock
     {
-        public Color normalColor;
         public Color disabledColor;
 
         public static ColorBlock defaultColorBlock
         {
-            get { return new ColorBlock { normalColor = Color.white, disabledColor = new Color(0.78f, 0.78f, 0.78f, 0.5f) }; }
+            get { return new ColorBlock { disabledColor = new Color(0.78f, 0.78f, 0.78f, 0.5f) }; }
         }
     }
 
@@ -142,7 +139,6 @@ namespace UnityEngine.SceneManagement
     public struct Scene
     {
         public string name;
-        public int buildIndex;
     }
 
     public enum LoadSceneMode
