@@ -1,4 +1,3 @@
-using System.IO;
 using Heyzap;
 using UnityEngine;
 using UnityEngine.Advertisements;
@@ -6,17 +5,10 @@ using Xunit;
 
 public class AdsTests
 {
-    private static string remote(string i_Json)
-    {
-        string path = Path.Combine(Path.GetTempPath(), "remote-" + System.Guid.NewGuid() + ".json");
-        File.WriteAllText(path, i_Json);
-        return path;
-    }
-
     [Fact]
     public void BannerAndInterstitialsFollowRemoteSettingsAndNoAds()
     {
-        string on = remote("{ \"IsBannerEnabled\": true, \"IsInterstitialEnabled\": true, \"GameOverRoundsInterstitial\": 1, \"GameStrikesInterstitial\": 1 }");
+        string on = "{ \"IsBannerEnabled\": true, \"IsInterstitialEnabled\": true, \"GameOverRoundsInterstitial\": 1, \"GameStrikesInterstitial\": 1 }";
         using (Player player = new Player("BOWLING_REMOTE_SETTINGS", on))
         {
             player.SkipTutorial();
@@ -48,7 +40,7 @@ public class AdsTests
     [Fact]
     public void WithoutBannerTheFlyInMovesDownAndNoInterstitialShows()
     {
-        string off = remote("{ \"IsBannerEnabled\": false, \"IsInterstitialEnabled\": false, \"GameStrikesInterstitial\": 1 }");
+        string off = "{ \"IsBannerEnabled\": false, \"IsInterstitialEnabled\": false, \"GameStrikesInterstitial\": 1 }";
         using (Player player = new Player("BOWLING_REMOTE_SETTINGS", off))
         {
             player.SkipTutorial();
@@ -93,7 +85,7 @@ public class AdsTests
     [Fact]
     public void RemoteSettingsFallBackToDefaultsAndTheKillSwitchQuits()
     {
-        using (Player player = new Player("BOWLING_REMOTE_SETTINGS", remote("{ \"GameStrikesInterstitial\": 4 }")))
+        using (Player player = new Player("BOWLING_REMOTE_SETTINGS", "{ \"GameStrikesInterstitial\": 4 }"))
         {
             RemoteSettingsManager settings = RemoteSettingsManager.Instance;
             Assert.Equal(4, settings.RemoteGameStrikesInterstitial);
@@ -105,7 +97,7 @@ public class AdsTests
             Assert.False(player.Host.IsQuitting);
         }
 
-        using (Player player = new Player("BOWLING_REMOTE_SETTINGS", remote("{ \"IsKill\": true }")))
+        using (Player player = new Player("BOWLING_REMOTE_SETTINGS", "{ \"IsKill\": true }"))
         {
             player.Do("wait 1.9");
             Assert.False(player.Host.IsQuitting);
@@ -120,7 +112,7 @@ public class AdsTests
     [Fact]
     public void DiamondsCheatGivesDiamondsTimeAndLivesOnlyWhenSwitchedOn()
     {
-        using (Player player = new Player("BOWLING_REMOTE_SETTINGS", remote("{ \"DiamondsCheat\": true }")))
+        using (Player player = new Player("BOWLING_REMOTE_SETTINGS", "{ \"DiamondsCheat\": true }"))
         {
             player.Do("wait 0.1");
             System.DateTime gift = GUIManager.Instance.Gift.GiftTime;
@@ -135,7 +127,7 @@ public class AdsTests
             Assert.InRange((gift - GUIManager.Instance.Gift.GiftTime).TotalMinutes, 59.9, 60.1);
         }
 
-        using (Player player = new Player("BOWLING_REMOTE_SETTINGS", remote("{ \"DiamondsCheat\": false }")))
+        using (Player player = new Player("BOWLING_REMOTE_SETTINGS", "{ \"DiamondsCheat\": false }"))
         {
             player.Do("wait 0.1");
             for (int i = 0; i < 11; i++)

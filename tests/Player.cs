@@ -9,7 +9,8 @@ using Xunit;
 
 /// <summary>
 /// A device with the game installed: a fresh save folder and server file each, the Player run
-/// frame by frame, and everything printed kept in Lines.
+/// frame by frame, and everything printed kept in Lines. A setting given as JSON is written to a
+/// file in the device's folder and the setting names that file.
 /// </summary>
 public sealed class Player : IDisposable
 {
@@ -33,7 +34,13 @@ public sealed class Player : IDisposable
         Environment.SetEnvironmentVariable("BOWLING_SERVER_DATA", Path.Combine(Folder, "server.json"));
         for (int i = 0; i + 1 < i_Settings.Length; i += 2)
         {
-            Environment.SetEnvironmentVariable(i_Settings[i], i_Settings[i + 1]);
+            string value = i_Settings[i + 1];
+            if (value.StartsWith("{"))
+            {
+                File.WriteAllText(Path.Combine(Folder, i_Settings[i] + ".json"), value);
+                value = Path.Combine(Folder, i_Settings[i] + ".json");
+            }
+            Environment.SetEnvironmentVariable(i_Settings[i], value);
         }
         Engine.Output = Lines.Add;
         Launch();
@@ -92,7 +99,6 @@ public sealed class Player : IDisposable
 
     public void Dispose()
     {
-        File.WriteAllLines("/tmp/last-test.txt", Lines);
         Engine.Output = Console.WriteLine;
         foreach (string setting in s_Settings)
         {
