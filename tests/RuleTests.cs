@@ -68,6 +68,35 @@ public class RuleTests
             Assert.DoesNotContain("Group Strikes-0-4 ", printed);
             Assert.Contains("Group Strikes-5-9 ", printed);
             Assert.Contains("Group Strikes-10-19 ", printed);
+
+            player.Launch();
+            levels = Object.FindObjectOfType<LevelManager>();
+            for (int i = 2; i <= GameManager.Instance.PurpleDiamondsCounter + 1; i++)
+            {
+                Assert.False(GameManager.Instance.CurrentGame.Diamonds2[0].gameObject.activeSelf);
+                player.Do("call LevelManager LevelManager.RandomizePins");
+            }
+            Assert.True(GameManager.Instance.CurrentGame.Diamonds2[0].gameObject.activeSelf);
+        }
+    }
+
+    [Fact]
+    public void PinsPushedIntoTheGutterOrThePinKillerFallAndCompleteTheLevel()
+    {
+        using (Player player = new Player())
+        {
+            player.SkipTutorial();
+            player.ThrowWide();
+            Pin[] pins = GameManager.Instance.CurrentGame.PinPool.Pins.Where(p => p.gameObject.activeSelf).ToArray();
+            for (int i = 0; i < pins.Length; i++)
+            {
+                pins[i].RigidBody.velocity = i == 0 ? Vector3.right * 3f : Vector3.forward * 3f;
+            }
+            player.Do("wait 1");
+
+            Assert.All(pins, p => Assert.True(p.IsDown));
+            Assert.True(GameManager.Instance.IsLevelCompleted);
+            Assert.Equal(1, DataManager.Instance.CurrentStrikes);
         }
     }
 
