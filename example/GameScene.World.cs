@@ -23,8 +23,6 @@ public static partial class GameScene
     public static readonly string[] PinSkins = { "ClassicPins", "GoldPins", "NeonPins" };
     public static readonly string[] LaneSkins = { "ClassicLane", "WoodLane", "NeonLane" };
 
-    private static Material s_DotsMaterial;
-
     private static Game buildGame(string i_Name, Vector3 i_Position, BowlingBall i_Ball, int i_Diamonds)
     {
         GameObject root = Make(i_Name, null, i_Position);
@@ -178,8 +176,7 @@ public static partial class GameScene
             Make("TutorialDots-2", go.transform, Vector3.zero, false),
             Make("TutorialDots-3", go.transform, Vector3.zero, false)
         };
-        s_DotsMaterial = Material("Dots");
-        dots.DotsMaterial = s_DotsMaterial;
+        dots.DotsMaterial = Material("Dots");
         dots.InitDistance = 5;
         dots.DotsOffset = 6;
         dots.DotsAmount = 6;

@@ -60,7 +60,6 @@ namespace DG.Tweening
         internal int m_CompletedLoops;
         internal bool m_Started;
         internal bool m_Active = true;
-        internal bool m_Playing = true;
         internal bool m_Nested;
         internal TweenCallback m_OnStart;
         internal TweenCallback m_OnUpdate;
@@ -122,7 +121,7 @@ namespace DG.Tweening
 
         internal void Advance(float i_DeltaTime)
         {
-            if (!m_Active || !m_Playing)
+            if (!m_Active)
             {
                 return;
             }
@@ -232,19 +231,6 @@ namespace DG.Tweening
             m_Active = false;
             Call(m_OnComplete);
         }
-
-        public Tween Play()
-        {
-            m_Playing = true;
-            return this;
-        }
-
-        public Tween Pause()
-        {
-            m_Playing = false;
-            return this;
-        }
-
     }
 
     public class Tweener : Tween
@@ -296,7 +282,6 @@ namespace DG.Tweening
             m_Duration = Math.Max(m_Duration, i_AtPosition + i_Tween.FullDuration);
             return this;
         }
-
     }
 
     internal static class Easing
@@ -387,7 +372,7 @@ namespace DG.Tweening
 
         public static bool IsTweening(object i_IdOrTarget, bool i_AlsoCheckIfIsPlaying = false)
         {
-            return s_Tweens.Exists(t => t.m_Active && matches(t, i_IdOrTarget) && (!i_AlsoCheckIfIsPlaying || t.m_Playing));
+            return s_Tweens.Exists(t => t.m_Active && matches(t, i_IdOrTarget));
         }
 
         public static Sequence Sequence() { return Add(new Sequence()); }
@@ -399,11 +384,6 @@ namespace DG.Tweening
                 m_Duration = i_Duration,
                 m_Apply = (t, loop) => i_Setter(i_StartValue + (i_EndValue - i_StartValue) * t)
             });
-        }
-
-        public static Tweener To(DOGetter<float> i_Getter, DOSetter<float> i_Setter, float i_EndValue, float i_Duration)
-        {
-            return Shortcuts.Make(i_Getter, i_Setter, i_EndValue, i_Duration, null, (a, b, t) => a + (b - a) * t, (a, b) => a + b, (a, b) => b - a);
         }
     }
 

@@ -179,11 +179,6 @@ namespace UnityEngine.Advertisements
         /// </summary>
         public static bool HasFill = true;
 
-        /// <summary>
-        /// Test setting: what the viewer does with the next videos.
-        /// </summary>
-        public static ShowResult ViewerResult = ShowResult.Finished;
-
         private static bool s_Initialized;
 
         static Advertisement()
@@ -192,7 +187,6 @@ namespace UnityEngine.Advertisements
             {
                 s_Initialized = false;
                 HasFill = true;
-                ViewerResult = ShowResult.Finished;
             };
         }
 
@@ -218,7 +212,7 @@ namespace UnityEngine.Advertisements
             Engine.Print("[Ads] Unity Ads shows " + i_PlacementId);
             if (i_Options != null && i_Options.resultCallback != null)
             {
-                i_Options.resultCallback(ViewerResult);
+                i_Options.resultCallback(ShowResult.Finished);
             }
         }
     }

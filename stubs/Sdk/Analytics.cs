@@ -36,7 +36,6 @@ namespace GameAnalyticsSDK
     {
         public static readonly List<string> Sent = new List<string>();
         private static string s_Build;
-        private static bool s_Initialized;
 
         private static void send(string i_Event)
         {
@@ -48,7 +47,6 @@ namespace GameAnalyticsSDK
 
         public static void Initialize()
         {
-            s_Initialized = true;
             send("Initialize build " + s_Build);
         }
 

@@ -41,11 +41,6 @@ namespace Unity.Notifications.Android
         private static readonly HashSet<string> s_Channels = new HashSet<string>();
         private static int s_NextId;
 
-        /// <summary>
-        /// The notifications waiting to fire.
-        /// </summary>
-        public static readonly List<AndroidNotification> Scheduled = new List<AndroidNotification>();
-
         public static void RegisterNotificationChannel(AndroidNotificationChannel i_Channel) { s_Channels.Add(i_Channel.Id); }
 
         public static int SendNotification(AndroidNotification i_Notification, string i_ChannelId)
@@ -54,11 +49,10 @@ namespace Unity.Notifications.Android
             {
                 throw new ArgumentException("No channel " + i_ChannelId);
             }
-            Scheduled.Add(i_Notification);
             Engine.Print(string.Format("[Notification] \"{0}\" due {1:yyyy-MM-dd HH:mm:ss}", i_Notification.Title, i_Notification.FireTime));
             return ++s_NextId;
         }
 
-        public static void CancelAllScheduledNotifications() { Scheduled.Clear(); }
+        public static void CancelAllScheduledNotifications() { Engine.Print("[Notification] the pending ones cancelled"); }
     }
 }

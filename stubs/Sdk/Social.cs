@@ -12,7 +12,6 @@ namespace UnityEngine.SocialPlatforms
         string userName { get; }
         string id { get; }
         bool authenticated { get; }
-        void Authenticate(Action<bool> i_Callback);
         void Authenticate(Action<bool, string> i_Callback);
     }
 
@@ -43,8 +42,6 @@ namespace UnityEngine.SocialPlatforms
             }
             return user.Length == 0 ? null : user;
         }
-
-        public void Authenticate(Action<bool> i_Callback) { Authenticate((success, error) => i_Callback(success)); }
 
         public void Authenticate(Action<bool, string> i_Callback)
         {
@@ -80,9 +77,7 @@ namespace GooglePlayGames.BasicApi
 {
     public class PlayGamesClientConfiguration
     {
-        public readonly List<string> Scopes = new List<string>();
         public bool RequestAuthCode;
-        public bool RequestIdToken;
 
         public class Builder
         {
@@ -90,7 +85,6 @@ namespace GooglePlayGames.BasicApi
 
             public Builder AddOauthScope(string i_Scope)
             {
-                m_Configuration.Scopes.Add(i_Scope);
                 return this;
             }
 
@@ -102,7 +96,6 @@ namespace GooglePlayGames.BasicApi
 
             public Builder RequestIdToken()
             {
-                m_Configuration.RequestIdToken = true;
                 return this;
             }
 

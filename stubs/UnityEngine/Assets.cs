@@ -95,7 +95,6 @@ namespace UnityEngine
     public class MeshFilter : Component
     {
         public Mesh sharedMesh;
-        public Mesh mesh { get { return sharedMesh; } set { sharedMesh = value; } }
     }
 
     public class LineRenderer : Renderer
@@ -136,17 +135,13 @@ namespace UnityEngine
         }
 
         internal int m_RowIndex;
-        private bool m_IsPlaying;
 
         public TextureSheetAnimationModule textureSheetAnimation { get { return new TextureSheetAnimationModule { m_System = this }; } }
-        public bool isPlaying { get { return m_IsPlaying; } }
 
         public void Play()
         {
-            m_IsPlaying = true;
             Engine.Print("[Particles] " + name);
         }
-
 
         public void Emit(int i_Count)
         {
@@ -165,21 +160,6 @@ namespace UnityEngine
     public class AudioSource : Behaviour
     {
         public bool mute;
-        public bool loop;
-        public AudioClip clip;
-        private bool m_IsPlaying;
-
-        public bool isPlaying { get { return m_IsPlaying && !mute; } }
-
-        public void Play()
-        {
-            m_IsPlaying = true;
-            if (!mute && clip != null)
-            {
-                Engine.Print("[Sound] " + clip.name);
-            }
-        }
-
 
         public void PlayOneShot(AudioClip i_Clip, float i_VolumeScale = 1f)
         {
@@ -195,10 +175,7 @@ namespace UnityEngine
     /// </summary>
     public static class Gizmos
     {
-        public static Color color;
-
         public static void DrawSphere(Vector3 i_Center, float i_Radius) { }
-        public static void DrawLine(Vector3 i_From, Vector3 i_To) { }
     }
 
     [AttributeUsage(AttributeTargets.Field)]

@@ -14,9 +14,7 @@ namespace UnityEngine
 
         public float magnitude { get { return (float)Math.Sqrt(x * x + y * y); } }
 
-        public static Vector2 operator +(Vector2 a, Vector2 b) { return new Vector2(a.x + b.x, a.y + b.y); }
         public static Vector2 operator -(Vector2 a, Vector2 b) { return new Vector2(a.x - b.x, a.y - b.y); }
-        public static Vector2 operator *(Vector2 a, float d) { return new Vector2(a.x * d, a.y * d); }
         public static bool operator ==(Vector2 a, Vector2 b) { return (a - b).magnitude < 1e-5f; }
         public static bool operator !=(Vector2 a, Vector2 b) { return !(a == b); }
         public static implicit operator Vector3(Vector2 v) { return new Vector3(v.x, v.y, 0); }
@@ -33,7 +31,6 @@ namespace UnityEngine
         public float z;
 
         public Vector3(float i_X, float i_Y, float i_Z) { x = i_X; y = i_Y; z = i_Z; }
-        public Vector3(float i_X, float i_Y) { x = i_X; y = i_Y; z = 0; }
 
         public static Vector3 zero { get { return new Vector3(0, 0, 0); } }
         public static Vector3 one { get { return new Vector3(1, 1, 1); } }
@@ -57,7 +54,6 @@ namespace UnityEngine
                 return m > 1e-5f ? this / m : zero;
             }
         }
-
 
         public static float Dot(Vector3 a, Vector3 b) { return a.x * b.x + a.y * b.y + a.z * b.z; }
         public static Vector3 Cross(Vector3 a, Vector3 b) { return new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x); }
@@ -206,9 +202,7 @@ namespace UnityEngine
 
         public static float Clamp01(float i_Value) { return Clamp(i_Value, 0f, 1f); }
         public static int Min(int a, int b) { return a < b ? a : b; }
-        public static float Min(float a, float b) { return a < b ? a : b; }
         public static float Abs(float a) { return Math.Abs(a); }
-        public static int Abs(int a) { return Math.Abs(a); }
         public static float Pow(float a, float b) { return (float)Math.Pow(a, b); }
         public static float Sin(float a) { return (float)Math.Sin(a); }
         public static float Cos(float a) { return (float)Math.Cos(a); }
@@ -220,7 +214,6 @@ namespace UnityEngine
     public static class Random
     {
         private static System.Random s_Random = new System.Random();
-
 
         /// <summary>
         /// Integer range excludes the max; an empty range returns the min.
@@ -353,8 +346,6 @@ namespace UnityEngine
         public float height;
 
         public Rect(float i_X, float i_Y, float i_Width, float i_Height) { x = i_X; y = i_Y; width = i_Width; height = i_Height; }
-
-        public bool Contains(Vector2 i_Point) { return i_Point.x >= x && i_Point.x < x + width && i_Point.y >= y && i_Point.y < y + height; }
     }
 
     public struct Ray

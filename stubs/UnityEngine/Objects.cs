@@ -33,7 +33,6 @@ namespace UnityEngine
         }
 
         public static bool operator !=(Object a, Object b) { return !(a == b); }
-        public static implicit operator bool(Object i_Object) { return i_Object != null; }
         public override bool Equals(object i_Other) { return this == (i_Other as Object) && (i_Other is Object || i_Other == null); }
         public override int GetHashCode() { return m_Id; }
         public override string ToString() { return string.Format("{0} ({1})", name, GetType().FullName); }
@@ -83,8 +82,6 @@ namespace UnityEngine
         public int layer;
         public string tag = "Untagged";
 
-        public GameObject() : this("New Game Object") { }
-
         public GameObject(string i_Name, params Type[] i_Components)
         {
             name = i_Name;
@@ -103,7 +100,6 @@ namespace UnityEngine
         }
 
         public Transform transform { get { return m_Transform; } }
-        public GameObject gameObject { get { return this; } }
         public bool activeSelf { get { return m_ActiveSelf; } }
 
         public bool activeInHierarchy
@@ -125,8 +121,6 @@ namespace UnityEngine
             }
         }
 
-        public bool CompareTag(string i_Tag) { return tag == i_Tag; }
-
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 
         public Component AddComponent(Type i_Type)
@@ -139,10 +133,7 @@ namespace UnityEngine
         }
 
         public T GetComponent<T>() { return m_Transform.GetComponent<T>(); }
-        public Component GetComponent(Type i_Type) { return m_Transform.GetComponent(i_Type); }
-        public T GetComponentInChildren<T>(bool i_IncludeInactive = false) { return m_Transform.GetComponentInChildren<T>(i_IncludeInactive); }
         public T[] GetComponentsInChildren<T>(bool i_IncludeInactive = false) { return m_Transform.GetComponentsInChildren<T>(i_IncludeInactive); }
-        public T GetComponentInParent<T>() { return m_Transform.GetComponentInParent<T>(); }
         public T[] GetComponents<T>() { return m_Transform.GetComponents<T>(); }
 
         public static GameObject Find(string i_Name)
@@ -156,7 +147,6 @@ namespace UnityEngine
             }
             return null;
         }
-
     }
 
     public class Component : Object
@@ -281,12 +271,9 @@ namespace UnityEngine
     public class MonoBehaviour : Behaviour
     {
         public Coroutine StartCoroutine(IEnumerator i_Routine) { return Engine.StartCoroutine(this, i_Routine); }
-        public void StopCoroutine(Coroutine i_Routine) { Engine.StopCoroutine(i_Routine); }
         public void Invoke(string i_MethodName, float i_Time) { Engine.Invoke(this, i_MethodName, i_Time); }
-        public void CancelInvoke() { Engine.CancelInvoke(this, null); }
         public void CancelInvoke(string i_MethodName) { Engine.CancelInvoke(this, i_MethodName); }
         public bool IsInvoking(string i_MethodName) { return Engine.IsInvoking(this, i_MethodName); }
-        public static void print(object i_Message) { Debug.Log(i_Message); }
     }
 
     public class ScriptableObject : Object
@@ -334,11 +321,7 @@ namespace UnityEngine
 
         public Vector3 lossyScale { get { return m_Parent == null ? m_LocalScale : Vector3.Scale(m_Parent.lossyScale, m_LocalScale); } }
 
-        public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
-
-        public Vector3 forward { get { return rotation * Vector3.forward; } }
         public Vector3 up { get { return rotation * Vector3.up; } }
-        public Vector3 right { get { return rotation * Vector3.right; } }
 
         public Vector3 TransformPoint(Vector3 i_Point) { return position + rotation * Vector3.Scale(lossyScale, i_Point); }
 
@@ -413,13 +396,11 @@ namespace UnityEngine
             return null;
         }
 
-
         public IEnumerator GetEnumerator() { return new List<Transform>(m_Children).GetEnumerator(); }
     }
 
     public class RectTransform : Transform
     {
-
         public Vector2 anchoredPosition
         {
             get { return new Vector2(localPosition.x, localPosition.y); }

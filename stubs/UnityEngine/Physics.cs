@@ -7,7 +7,6 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-
     public class Rigidbody : Component
     {
         public Vector3 velocity;
@@ -168,19 +167,12 @@ namespace UnityEngine
         public Vector3 normal;
         public float distance;
         public Collider collider;
-
-        public Transform transform { get { return collider != null ? collider.transform : null; } }
-        public Rigidbody rigidbody { get { return collider != null ? collider.attachedRigidbody : null; } }
     }
 
     public class Collision
     {
         public Collider collider;
         public Vector3 relativeVelocity;
-
-        public GameObject gameObject { get { return collider.gameObject; } }
-        public Transform transform { get { return collider.transform; } }
-        public Rigidbody rigidbody { get { return collider.attachedRigidbody; } }
     }
 
     public static class Physics
@@ -235,16 +227,6 @@ namespace UnityEngine
                 }
             }
             return best < float.PositiveInfinity;
-        }
-
-        public static bool Raycast(Ray i_Ray, out RaycastHit o_Hit, float i_MaxDistance)
-        {
-            return Raycast(i_Ray, out o_Hit, i_MaxDistance, DefaultRaycastLayers);
-        }
-
-        public static bool Raycast(Vector3 i_Origin, Vector3 i_Direction, out RaycastHit o_Hit, float i_MaxDistance = float.PositiveInfinity, int i_LayerMask = DefaultRaycastLayers)
-        {
-            return Raycast(new Ray(i_Origin, i_Direction), out o_Hit, i_MaxDistance, i_LayerMask);
         }
 
         private static List<Collider> activeColliders()

@@ -14,7 +14,6 @@ namespace UnityEngine
         public static float fixedDeltaTime = 0.02f;
         public static int frameCount;
 
-
         internal static void BeginFrame(float i_DeltaTime)
         {
             deltaTime = i_DeltaTime;
@@ -39,7 +38,8 @@ namespace UnityEngine
     {
         None,
         Escape,
-        A, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z
+        O,
+        Q
     }
 
     public static class Input
@@ -130,8 +130,6 @@ namespace UnityEngine
 
     public enum RuntimePlatform
     {
-        OSXEditor,
-        WindowsEditor,
         IPhonePlayer,
         Android
     }
@@ -207,10 +205,6 @@ namespace UnityEngine
             }
             s_Lines.Add(i_Start + " -> " + i_End);
         }
-
-        public static void DrawLine(Vector3 i_Start, Vector3 i_End, Color i_Color) { DrawLine(i_Start, i_End); }
-        public static void DrawRay(Vector3 i_Start, Vector3 i_Direction) { DrawLine(i_Start, i_Start + i_Direction); }
-        public static void DrawRay(Vector3 i_Start, Vector3 i_Direction, Color i_Color) { DrawLine(i_Start, i_Start + i_Direction); }
     }
 
     /// <summary>
@@ -222,14 +216,7 @@ namespace UnityEngine
 
         public static void SetString(string i_Key, string i_Value) { s_Values[i_Key] = i_Value; }
 
-        public static string GetString(string i_Key, string i_Default = "")
-        {
-            string value;
-            return s_Values.TryGetValue(i_Key, out value) ? value : i_Default;
-        }
-
         public static void DeleteAll() { s_Values.Clear(); }
-        public static void Save() { }
     }
 
     public static class Handheld
@@ -256,8 +243,5 @@ namespace UnityEngine
         public int value;
 
         public static int NameToLayer(string i_Name) { return Array.IndexOf(Names, i_Name); }
-
-        public static implicit operator int(LayerMask i_Mask) { return i_Mask.value; }
-        public static implicit operator LayerMask(int i_Value) { return new LayerMask { value = i_Value }; }
     }
 }

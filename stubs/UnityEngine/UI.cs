@@ -32,8 +32,6 @@ namespace UnityEngine.Events
         private readonly List<UnityAction<T0>> m_Listeners = new List<UnityAction<T0>>();
 
         public void AddListener(UnityAction<T0> i_Action) { m_Listeners.Add(i_Action); }
-        public void RemoveListener(UnityAction<T0> i_Action) { m_Listeners.Remove(i_Action); }
-        public void RemoveAllListeners() { m_Listeners.Clear(); }
 
         public void Invoke(T0 i_Arg)
         {
@@ -52,7 +50,6 @@ namespace UnityEngine.Events
         private readonly List<UnityAction<T0, T1>> m_Listeners = new List<UnityAction<T0, T1>>();
 
         public void AddListener(UnityAction<T0, T1> i_Action) { m_Listeners.Add(i_Action); }
-        public void RemoveListener(UnityAction<T0, T1> i_Action) { m_Listeners.Remove(i_Action); }
 
         public void Invoke(T0 i_Arg0, T1 i_Arg1)
         {
@@ -92,7 +89,6 @@ namespace UnityEngine.UI
     public class CanvasGroup : Component
     {
         public float alpha = 1f;
-        public bool interactable = true;
     }
 
     public struct ColorBlock
@@ -143,8 +139,7 @@ namespace UnityEngine.SceneManagement
 
     public enum LoadSceneMode
     {
-        Single,
-        Additive
+        Single
     }
 
     public static class SceneManager
@@ -166,8 +161,6 @@ namespace UnityEngine.SceneManagement
         /// As in the Player, the load happens at the end of the current frame.
         /// </summary>
         public static void LoadScene(string i_Name) { s_Pending = i_Name; }
-
-        public static void LoadScene(int i_BuildIndex) { s_Pending = s_Active.name; }
 
         /// <summary>
         /// Loads at once; the host calls it for the first scene.
