@@ -190,8 +190,17 @@ public class Host
     }
 
     /// <summary>
-    /// call OBJECT Component.Method [args]: runs any method, as the inspector's buttons and context
-    /// menus do.
+    /// What the editor offers and no more: an inspector button or context menu, Reset, OnValidate, or
+    /// reading a property.
+    /// </summary>
+    private static bool isEditorCall(MethodInfo i_Method)
+    {
+        return i_Method.IsDefined(typeof(ContextMenu), true) || i_Method.IsDefined(typeof(EasyEditor.InspectorAttribute), true)
+            || i_Method.Name == "Reset" || i_Method.Name == "OnValidate" || (i_Method.IsSpecialName && i_Method.Name.StartsWith("get_"));
+    }
+
+    /// <summary>
+    /// call OBJECT Component.Method [args]: runs what isEditorCall allows and refuses anything else.
     /// </summary>
     private static void call(string[] i_Words)
     {
@@ -212,6 +221,11 @@ public class Host
         if (method == null)
         {
             Engine.Print(string.Format("[Call] no {0} on {1}", i_Words[2], i_Words[1]));
+            return;
+        }
+        if (!isEditorCall(method))
+        {
+            Engine.Print(string.Format("[Call] refused: {0} is not an inspector button, context menu, Reset, OnValidate or property", i_Words[2]));
             return;
         }
         object[] args = method.GetParameters().Select((p, i) => p.ParameterType.IsEnum

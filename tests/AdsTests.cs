@@ -87,13 +87,15 @@ public class AdsTests
     {
         using (Player player = new Player("BOWLING_REMOTE_SETTINGS", "{ \"GameStrikesInterstitial\": 4 }"))
         {
-            RemoteSettingsManager settings = RemoteSettingsManager.Instance;
-            Assert.Equal(4, settings.RemoteGameStrikesInterstitial);
-            Assert.Equal(settings.GameOverRoundsInterstitialDefault, settings.RemoteGameOverRoundsInterstitial);
-            Assert.True(settings.IsHighScoreContinueDiamondsBased);
-            Assert.False(settings.IsBannerEnabled);
-            Assert.False(settings.IsKill);
-            player.Do("wait 3");
+            player.SkipTutorial();
+            DataManager.Instance.StrikesBest = 3;
+            DataManager.Instance.Diamonds = 30;
+            player.Launch();
+            player.Do("wait 2.2");
+            Assert.Contains("Text HighScoreDiamondsPrice: 16", player.Show());
+            player.Do("click YesDiamondsButton", "wait 2");
+            player.ThrowStraight();
+            Assert.Contains("Showing Game Strikes Ad", player.Do("wait 3"));
             Assert.False(player.Host.IsQuitting);
         }
 

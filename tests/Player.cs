@@ -71,6 +71,25 @@ public sealed class Player : IDisposable
         return string.Join("\n", Lines.Skip(start));
     }
 
+    /// <summary>
+    /// The test's own call on the scripts; returns what it printed.
+    /// </summary>
+    public string Call(Action i_Action)
+    {
+        int start = Lines.Count;
+        i_Action();
+        return string.Join("\n", Lines.Skip(start));
+    }
+
+    /// <summary>
+    /// The game reloads its scene, as its restart buttons do.
+    /// </summary>
+    public void Restart()
+    {
+        GameManager.Instance.RestartGame();
+        Do("wait 1.2");
+    }
+
     public string Show() { return Host.Show(); }
 
     /// <summary>

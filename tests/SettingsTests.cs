@@ -67,24 +67,25 @@ public class SettingsTests
         {
             player.SkipTutorial();
             DataManager.Instance.CurrentGameRounds = GameManager.Instance.TotalGameRoundsForRateUs + 1;
-            player.Do("call GameManager GameManager.RestartGame", "wait 1.2");
+            player.Restart();
             Assert.Contains("SocialLogin", player.Show());
-            player.Do("call GameManager GameManager.RestartGame", "wait 1.2");
+            player.Restart();
             Assert.Contains("RateUs", player.Show());
             Assert.Contains("RateUs-Later", player.Do("click RateLaterButton"));
             Assert.False(DataManager.Instance.IsRated || DataManager.Instance.IsShowRateForbidden);
 
             GameManager.s_IsRateUsDismissed = false;
-            player.Do("call GameManager GameManager.RestartGame", "wait 1.2");
+            player.Restart();
             Assert.Contains("[OpenURL] " + GameScene.k_AndroidRateUsUrl, player.Do("click RateYesButton"));
             Assert.True(DataManager.Instance.IsRated);
 
             DataManager.Instance.IsRated = false;
             GameManager.s_IsRateUsDismissed = false;
-            player.Do("call GameManager GameManager.RestartGame", "wait 1.2", "click RateNoButton", "wait 1");
+            player.Restart();
+            player.Do("click RateNoButton", "wait 1");
             Assert.True(DataManager.Instance.IsShowRateForbidden);
             GameManager.s_IsRateUsDismissed = false;
-            player.Do("call GameManager GameManager.RestartGame", "wait 1.2");
+            player.Restart();
             Assert.DoesNotContain("RateUs", player.Show());
         }
     }
@@ -151,7 +152,7 @@ public class SettingsTests
             string file = Path.Combine(Application.persistentDataPath, ES3.k_FileName);
             File.WriteAllText(file, "not json");
 
-            string printed = player.Do("call DataManager DataManager.SaveInt Diamonds 10");
+            string printed = player.Call(() => data.SaveInt(eDataTypeInt.Diamonds, 10));
             Assert.Contains("DataManager-SaveInt - Error", printed);
             Assert.Contains("Exception | DataManager-SaveInt", printed);
             Assert.False(data.LoadUnique("CurrBallSelectedFireBall"));
@@ -159,8 +160,8 @@ public class SettingsTests
             Assert.Equal(10, data.Diamonds);
 
             File.WriteAllText(file, "not json");
-            player.Do("call DataManager DataManager.SaveInt Diamonds 11");
-            Assert.Contains("Can't get Lives data", player.Do("call DataManager DataManager.GetInt Lives 0"));
+            data.SaveInt(eDataTypeInt.Diamonds, 11);
+            Assert.Contains("Can't get Lives data", player.Call(() => data.GetInt(eDataTypeInt.Lives, 0)));
         }
     }
 
@@ -169,7 +170,7 @@ public class SettingsTests
     {
         using (Player player = new Player())
         {
-            player.Do("call GameManager GameManager.GameOverNoContinue");
+            GameManager.Instance.GameOverNoContinue();
             Assert.Contains(GoogleAnalyticsV4.Sent, e => e.StartsWith("GameOver-Details | CurrentGameRounds: 1"));
             Assert.Contains("Progression Complete game 0", GameAnalytics.Sent);
             Assert.Contains("LevelFail 0", AnalyticsEvent.Sent);
@@ -190,12 +191,13 @@ public class SettingsTests
                 Assert.True(Player.Find("AndroidOnly").activeSelf);
                 Assert.False(Player.Find("IOSOnly").activeSelf);
 
-                player.Do("call Canvas GUIManager.ShowRateUs");
+                GUIManager.Instance.ShowRateUs();
                 Transform rateUs = Player.Find("RateUs").transform;
                 Assert.InRange(rateUs.localScale.x, 0.8f, 0.9f);
                 player.Do("wait 0.5");
                 Assert.Equal(1f, rateUs.localScale.x, 2);
-                player.Do("call RateUs TweenGrowShrink.Close", "wait 0.5");
+                rateUs.GetComponent<TweenGrowShrink>().Close();
+                player.Do("wait 0.5");
                 Assert.False(rateUs.gameObject.activeSelf);
             }
         }

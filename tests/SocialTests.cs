@@ -19,7 +19,7 @@ public class SocialTests
         {
             player.SkipTutorial();
             DataManager.Instance.CurrentGameRounds = GameManager.Instance.TotalGameRoundsForSocialLogin + 1;
-            player.Do("call GameManager GameManager.RestartGame", "wait 1.2");
+            player.Restart();
             Assert.Contains("SocialLogin", player.Show());
 
             player.Do("click FacebookLoginButton", "wait 0.1");
@@ -27,7 +27,11 @@ public class SocialTests
             Assert.Equal(42, DataManager.Instance.StrikesBest);
             Assert.Contains("Text RankValue: #1", player.Show());
 
-            Assert.Contains("Finished updating user StrikesBest: 50", player.Do("call DataManager DataManager.AddLevels 50", "call DataManager DataManager.TrySetStrikesHighScore"));
+            Assert.Contains("Finished updating user StrikesBest: 50", player.Call(() =>
+            {
+                DataManager.Instance.AddLevels(50);
+                DataManager.Instance.TrySetStrikesHighScore();
+            }));
 
             player.Launch();
             Assert.True(LoginHandler.IsPlayFabAuthenticated());
@@ -45,7 +49,7 @@ public class SocialTests
         {
             player.SkipTutorial();
             DataManager.Instance.StrikesBest = 7;
-            player.Do("call Canvas GUIManager.ShowSocialLogin", "click GooglePlayLoginButton", "wait 3.5");
+            player.Do("click SocialLoginUIButton", "click GooglePlayLoginButton", "wait 3.5");
             Assert.Equal("Zed", DataManager.Instance.GooglePlayUserName);
             Assert.True(DataManager.Instance.IsSocialAutoLogin);
             Assert.Equal(9, DataManager.Instance.PlayerRank);
@@ -67,7 +71,7 @@ public class SocialTests
 
             LoginHandler.LogOut();
             System.Environment.SetEnvironmentVariable("BOWLING_SOCIAL_USER", "");
-            string printed = player.Do("call Canvas GUIManager.ShowSocialLogin", "click FacebookLoginButton");
+            string printed = player.Do("click SocialLoginUIButton", "click FacebookLoginButton");
             Assert.Contains("Social-Facebook-LoginFailed", printed);
             Assert.False(LoginHandler.IsPlayFabAuthenticated());
         }
@@ -82,7 +86,7 @@ public class SocialTests
             player.Do("click LeaderboardButton");
             Assert.Contains("Text LeaderboardLoading: Loading...", player.Show());
 
-            player.Do("click LeaderboardCloseButton", "call Canvas GUIManager.ShowSocialLogin", "click FacebookLoginButton", "click LeaderboardButton", "wait 0.5");
+            player.Do("click LeaderboardCloseButton", "click SocialLoginUIButton", "click FacebookLoginButton", "click LeaderboardButton", "wait 0.5");
             Assert.Equal(new[] { "1 Maya 42", "2 Noam 35", "3 העונ 30", "4 Lior 28", "5 Dana 21", "6 Omer 17" }, Enumerable.Range(1, 6).Select(row));
             Assert.True(Player.Find("Row-1").GetComponent<Outline>().enabled);
             Assert.False(Player.Find("Row-2").GetComponent<Outline>().enabled);
@@ -92,7 +96,7 @@ public class SocialTests
             DataManager.Instance.StrikesBest = 0;
             System.Environment.SetEnvironmentVariable("BOWLING_SOCIAL_USER", "Amit");
             player.Launch();
-            player.Do("call Canvas GUIManager.ShowSocialLogin", "click FacebookLoginButton", "click LeaderboardButton", "wait 0.5");
+            player.Do("click SocialLoginUIButton", "click FacebookLoginButton", "click LeaderboardButton", "wait 0.5");
             Assert.Equal(new[] { "1 Maya 42", "2 Noam 35", "3 העונ 30", "8 Yael 8", "9 Tom 5", "10 Amit 3" }, Enumerable.Range(1, 6).Select(row));
         }
     }
@@ -106,7 +110,7 @@ public class SocialTests
             player.Do("click LeaderboardButton");
             Assert.Contains("InviteButton is not interactable", player.Do("click InviteButton"));
 
-            player.Do("click LeaderboardCloseButton", "call Canvas GUIManager.ShowSocialLogin", "click FacebookLoginButton", "click LeaderboardButton");
+            player.Do("click LeaderboardCloseButton", "click SocialLoginUIButton", "click FacebookLoginButton", "click LeaderboardButton");
             string printed = player.Do("click InviteButton");
             Assert.Contains("My Best Strikes are 42 points! Can you beat it?", printed);
             Assert.Contains("Sent Invite to 2: Dana,Omer", printed);
@@ -128,7 +132,7 @@ public class SocialTests
             player.Do("click AvatarsButton");
             Assert.Contains("AvatarButton-2 is not interactable", player.Do("click AvatarButton-2"));
 
-            player.Do("click AvatarsCloseButton", "call Canvas GUIManager.ShowSocialLogin", "click GooglePlayLoginButton", "click SocialLoginCloseButton", "click AvatarsButton");
+            player.Do("click AvatarsCloseButton", "click SocialLoginUIButton", "click GooglePlayLoginButton", "click SocialLoginCloseButton", "click AvatarsButton");
             Assert.Contains("Avatar Rewarded", player.Do("click AvatarButton-2"));
             Assert.True(DataManager.Instance.IsAvatarUnlocked("Avatar-2"));
             player.Do("click AvatarButton-2");

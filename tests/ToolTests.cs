@@ -10,6 +10,10 @@ public class ToolTests
     {
         using (Player player = new Player())
         {
+            Assert.Contains("[Call] refused", player.Do("call DataManager DataManager.set_IsNoAds True"));
+            Assert.False(DataManager.Instance.IsNoAds);
+            Assert.Contains("[Call] returned (0.00, 0.11, 10.00)", player.Do("call Pin-1 Transform.get_position"));
+
             LevelManager levels = Object.FindObjectOfType<LevelManager>();
             player.Do("call LevelManager LevelManager.RebuildLevels", "call LevelManager LevelManager.ShuffelLevelsList", "call LevelManager LevelManager.SetMaterials");
             Assert.Equal(3, levels.LevelsConfig.Length);

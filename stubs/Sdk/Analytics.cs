@@ -1,5 +1,5 @@
 // Stand-ins for the analytics services (Google Analytics V4, GameAnalytics, Unity Analytics): each event is
-// printed and kept in Sent.
+// printed and kept in Sent until the engine resets.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -8,6 +8,11 @@ namespace UnityEngine.Analytics
     public static class AnalyticsEvent
     {
         public static readonly List<string> Sent = new List<string>();
+
+        static AnalyticsEvent()
+        {
+            Engine.OnReset += () => Sent.Clear();
+        }
 
         private static void send(string i_Event)
         {
@@ -35,6 +40,11 @@ namespace GameAnalyticsSDK
     public static class GameAnalytics
     {
         public static readonly List<string> Sent = new List<string>();
+
+        static GameAnalytics()
+        {
+            Engine.OnReset += () => Sent.Clear();
+        }
         private static string s_Build;
 
         private static void send(string i_Event)
@@ -62,6 +72,11 @@ public class GoogleAnalyticsV4
     public static readonly List<string> Sent = new List<string>();
 
     public string bundleVersion;
+
+    static GoogleAnalyticsV4()
+    {
+        Engine.OnReset += () => Sent.Clear();
+    }
 
     private static void send(string i_Event)
     {
