@@ -109,8 +109,9 @@ public class AdsMediationManager : Singleton<AdsMediationManager>
 
     public void ShowBanner()
     {
-        // Checked again here because ShowBanner is public and can be called outside LateStart.
-        if (Singleton<RemoteSettingsManager>.Instance.IsBannerEnabled)
+        // Checked again here because ShowBanner is public and can be called outside LateStart; no
+        // banner while no ads is owned.
+        if (Singleton<RemoteSettingsManager>.Instance.IsBannerEnabled && m_IsNoAdsPurchased == false)
         {
             HeyZapMediation.ShowBanner();
         }

@@ -460,6 +460,6 @@ public class GUIManager : Singleton<GUIManager>
 
     public void OpenRateUsURL()
     {
-        Application.OpenURL(AndroidRateUsURL);
+        Application.OpenURL(Application.platform == RuntimePlatform.IPhonePlayer ? IOSRateUsURL : AndroidRateUsURL);
     }
 }

@@ -595,6 +595,7 @@ public class GameManager : Singleton<GameManager>
         SwitchLanes(NextGame);
         // Retry images are refilled to RetryAmount, even when the player is limited to one retry.
         GUIManager.Instance.ShowRetryImages(RetryAmount);
+        SetInitialRetryAmount();
     }
 
     public void ContinueGame()
@@ -687,7 +688,7 @@ public class GameManager : Singleton<GameManager>
 
     /// <summary>
     /// Once the best strike count reaches HighscoreTo1Retry, every level allows a single retry from
-    /// then on. This runs at start and after each completed level.
+    /// then on. This runs at start, after each completed level and after a skipped one.
     /// </summary>
     private void SetInitialRetryAmount()
     {

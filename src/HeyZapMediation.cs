@@ -134,7 +134,7 @@ public class HeyZapMediation
             {
                 // Music is muted only when the video is really shown. The reward callback restores
                 // it on both the complete and the incomplete result.
-                SoundManager.Instance.SetMusicMute(true);
+                SoundManager.Instance.SetMusicMute(true, false);
                 m_RewardVideoCallback = i_Callback;
                 HZIncentivizedAd.Show();
             }

@@ -154,6 +154,8 @@ public class HighScoreContinue : MonoBehaviour
         }
 
         Singleton<GameManager>.Instance.SwitchLanes(Singleton<GameManager>.Instance.NextGame, null);
+        Singleton<GUIManager>.Instance.ShowRetryImages(Singleton<GameManager>.Instance.RetryAmount);
+        Singleton<GUIManager>.Instance.SwitchLivesGameObject();
         Singleton<GUIManager>.Instance.FlyInTween();
         Singleton<GUIManager>.Instance.FlyOutTween();
         // Levels are set from StrikesBest, which is what makes this a continue from the best

@@ -119,6 +119,7 @@ public class IAPManager : Singleton<IAPManager>
         if (!DataManager.Instance.IsNoAds)
         {
             DataManager.Instance.IsNoAds = true;
+            AdsMediationManager.Instance.HideBanner();
             Debug.LogError("Purchased NoAds");
         }
         else

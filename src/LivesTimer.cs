@@ -72,13 +72,13 @@ public class LivesTimer : Singleton<LivesTimer>
     {
         m_deltaTimeCounter += Time.deltaTime;
 
-        // Only every 5 seconds: above LivesToStopTimer the saved deadline is cleared and the timer
-        // stops.
+        // Only every 5 seconds: at or above LivesToStopTimer the saved deadline is cleared and the
+        // timer stops.
         if (m_deltaTimeCounter >= 5)
         {
             m_deltaTimeCounter = 0;
 
-            if (Singleton<DataManager>.Instance.Lives > LivesToStopTimer)
+            if (Singleton<DataManager>.Instance.Lives >= LivesToStopTimer)
             {
                 Singleton<DataManager>.Instance.SaveString(eDataTypeString.TimeToNewLife, string.Empty);
                 m_CheckTime = false;

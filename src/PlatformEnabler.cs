@@ -13,14 +13,16 @@ public class PlatformEnabler : MonoBehaviour
     #region PrivateMethods
 
     /// <summary>
-    /// This object and every entry in GameObjects are active exactly when Android is ticked.
+    /// This object and every entry in GameObjects are active exactly when the running platform is
+    /// ticked: IOS on iPhone, Android elsewhere.
     /// </summary>
     private void Awake()
     {
-        gameObject.SetActive(Android);
+        bool isEnabled = Application.platform == RuntimePlatform.IPhonePlayer ? IOS : Android;
+        gameObject.SetActive(isEnabled);
         foreach (var gameObject in GameObjects)
         {
-            gameObject.SetActive(Android);
+            gameObject.SetActive(isEnabled);
         }
     }
 

@@ -55,7 +55,7 @@ public class UnityVideo
                     HandleShowResult(ShowResult.Finished);
                     return;
                 }
-                SoundManager.Instance.SetMusicMute(true);
+                SoundManager.Instance.SetMusicMute(true, false);
                 Debug.LogError("UnityVideo-ShowReward(), Showing UnityAds Reward Video");
                 Advertisement.Show(m_PlacementId, options);
             }

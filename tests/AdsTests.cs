@@ -1,6 +1,7 @@
 using Heyzap;
 using UnityEngine;
 using UnityEngine.Advertisements;
+using UnityEngine.Purchasing;
 using Xunit;
 
 public class AdsTests
@@ -28,12 +29,18 @@ public class AdsTests
             Assert.Contains("Showing GameOver Ad", printed);
             Assert.Contains("[Ads] Heyzap shows interstitial", printed);
 
-            DataManager.Instance.IsNoAds = true;
+            player.Launch();
+            player.Do("wait 3.2");
+            IAPButton.AnswerPaid(true);
+            player.Do("click NoAdsButton");
+            Assert.False(AdsMediationManager.Instance.IsBannerVisible);
+
             player.Launch();
             player.ThrowStraight();
             printed = player.Do("wait 3");
             Assert.Contains("Showing Game Strikes Ad", printed);
             Assert.DoesNotContain("[Ads] Heyzap shows interstitial", printed);
+            Assert.DoesNotContain("[Ads] Heyzap banner at the bottom", printed);
         }
     }
 
@@ -63,6 +70,7 @@ public class AdsTests
             player.Do("wait 0.1");
             Assert.Contains("[Ads] Heyzap shows rewarded video", player.Do("click AddLivesButton", "click AddLivesVideoButton"));
             Assert.Equal(8, DataManager.Instance.Lives);
+            Assert.False(DataManager.Instance.IsMusicMuted || SoundManager.Instance.MusicSource.mute);
             Assert.Contains("[Ads] Unity Ads shows rewardedVideo", player.Do("click AddLivesButton", "click AddLivesVideoButton"));
             Assert.Equal(9, DataManager.Instance.Lives);
 

@@ -102,6 +102,10 @@ public class FeatureTests
             Thread.Sleep(1100);
             player.Do("wait 0.1");
             Assert.Equal(4, DataManager.Instance.Lives);
+            DataManager.Instance.Lives = 5;
+            player.Do("wait 5.1");
+            Assert.Equal(string.Empty, DataManager.Instance.GetString(eDataTypeString.TimeToNewLife));
+            Assert.DoesNotContain("LifeTimer", player.Show());
 
             DataManager.Instance.Lives = 0;
             DataManager.Instance.UnlimitedLives = true;
@@ -129,7 +133,11 @@ public class FeatureTests
             player.Do("click YesDiamondsButton", "wait 2");
             Assert.Equal(10, DataManager.Instance.Diamonds);
             Assert.Equal(5, DataManager.Instance.CurrentStrikes);
-            Assert.Contains("Lane GameB: input WaitingInput", player.Show());
+            screen = player.Show();
+            Assert.Contains("Lane GameB: input WaitingInput", screen);
+            Assert.Contains("Retry images: 1", screen);
+            Assert.Contains("Text StrikesValue: 5", screen);
+            Assert.DoesNotContain("LivesValue", screen);
 
             DataManager.Instance.Lives = 0;
             DataManager.Instance.Diamonds = 30;
@@ -159,6 +167,12 @@ public class FeatureTests
 
             player.ThrowWide();
             player.Do("wait 5");
+            Assert.Contains("Retry images: 2", player.Show());
+            for (int i = 0; i < 2; i++)
+            {
+                player.ThrowWide();
+                player.Do("wait 5");
+            }
             player.Do("click SkipVideoButton", "wait 2");
             Assert.Contains("Lane GameA: input WaitingInput", player.Show());
         }

@@ -16,7 +16,7 @@ public sealed class Player : IDisposable
 {
     private static readonly string[] s_Settings =
     {
-        "BOWLING_DATA_PATH", "BOWLING_SERVER_DATA", "BOWLING_PLATFORM", "BOWLING_REMOTE_SETTINGS", "BOWLING_SOCIAL_USER", "BOWLING_FB_INVITES"
+        "BOWLING_DATA_PATH", "BOWLING_SERVER_DATA", "BOWLING_PLATFORM", "BOWLING_REMOTE_SETTINGS", "BOWLING_SOCIAL_USER", "BOWLING_FB_INVITES", "BOWLING_SCREEN"
     };
 
     public readonly List<string> Lines = new List<string>();

@@ -180,30 +180,29 @@ public class SettingsTests
     [Fact]
     public void LayoutFollowsTheAspectRatioAndPlatform()
     {
-        int width = Screen.width;
-        try
+        using (Player player = new Player("BOWLING_SCREEN", "1440x1920"))
         {
-            Screen.width = 1440;
-            using (Player player = new Player())
-            {
-                Assert.Equal(640f, Player.Find("Title").GetComponent<RectTransform>().anchoredPosition.y, 3);
-                Assert.Equal(1.1f, Player.Find("Bottom").transform.localScale.x, 3);
-                Assert.True(Player.Find("AndroidOnly").activeSelf);
-                Assert.False(Player.Find("IOSOnly").activeSelf);
+            Assert.Equal(640f, Player.Find("Title").GetComponent<RectTransform>().anchoredPosition.y, 3);
+            Assert.Equal(1.1f, Player.Find("Bottom").transform.localScale.x, 3);
+            Assert.True(Player.Find("AndroidOnly").activeSelf);
+            Assert.False(Player.Find("IOSOnly").activeSelf);
 
-                GUIManager.Instance.ShowRateUs();
-                Transform rateUs = Player.Find("RateUs").transform;
-                Assert.InRange(rateUs.localScale.x, 0.8f, 0.9f);
-                player.Do("wait 0.5");
-                Assert.Equal(1f, rateUs.localScale.x, 2);
-                rateUs.GetComponent<TweenGrowShrink>().Close();
-                player.Do("wait 0.5");
-                Assert.False(rateUs.gameObject.activeSelf);
-            }
+            GUIManager.Instance.ShowRateUs();
+            Transform rateUs = Player.Find("RateUs").transform;
+            Assert.InRange(rateUs.localScale.x, 0.8f, 0.9f);
+            player.Do("wait 0.5");
+            Assert.Equal(1f, rateUs.localScale.x, 2);
+            rateUs.GetComponent<TweenGrowShrink>().Close();
+            player.Do("wait 0.5");
+            Assert.False(rateUs.gameObject.activeSelf);
         }
-        finally
+
+        using (Player player = new Player("BOWLING_PLATFORM", "iPhone"))
         {
-            Screen.width = width;
+            Assert.True(Player.Find("IOSOnly").activeSelf);
+            Assert.False(Player.Find("AndroidOnly").activeSelf);
+            GUIManager.Instance.ShowRateUs();
+            Assert.Contains("[OpenURL] " + GameScene.k_IOSRateUsUrl, player.Do("click RateYesButton"));
         }
     }
 }

@@ -4,7 +4,8 @@ using DG.Tweening;
 namespace PocketPins
 {
     /// <summary>
-    /// The trigger body is empty, so TimeToKill is not read here.
+    /// The trigger body is empty: the ball reads TimeToKill when it enters this floor
+    /// (BowlingBall.OnTriggerEnter) and reports a miss once that time has passed.
     /// </summary>
     public class GameOverFloor : MonoBehaviour
     {

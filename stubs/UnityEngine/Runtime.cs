@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine's runtime services: Time, Screen, Input, Camera, Application, Debug,
-// PlayerPrefs, Handheld and LayerMask. The host sets the input and screen each frame.
+// PlayerPrefs, Handheld and LayerMask. The host sets the input each frame; a setting gives the screen's size.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -30,8 +30,19 @@ namespace UnityEngine
 
     public static class Screen
     {
-        public static int width = 1080;
-        public static int height = 1920;
+        /// <summary>
+        /// Setting: the device's screen in pixels as WIDTHxHEIGHT; unset, 1080x1920.
+        /// </summary>
+        public const string k_ScreenSetting = "BOWLING_SCREEN";
+
+        public static int width { get { return size(0, 1080); } }
+        public static int height { get { return size(1, 1920); } }
+
+        private static int size(int i_Index, int i_Default)
+        {
+            string setting = Environment.GetEnvironmentVariable(k_ScreenSetting);
+            return string.IsNullOrEmpty(setting) ? i_Default : int.Parse(setting.Split('x')[i_Index]);
+        }
     }
 
     public enum KeyCode
