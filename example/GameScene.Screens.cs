@@ -137,6 +137,7 @@ public static partial class GameScene
         GooglePlayLoginButton googlePlay = null;
         googlePlay = Button("GooglePlayLoginButton", socialLogin.transform, () => googlePlay.Login(true)).gameObject.Add<GooglePlayLoginButton>();
         googlePlay.SocialLoginUI = i_LoginUi;
+        Button("LogOutButton", socialLogin.transform, LoginHandler.LogOut);
         Button("SocialLoginCloseButton", socialLogin.transform, () => socialLogin.SetActive(false));
         i_Social.FacebookLoginButton = facebook;
         i_Social.GameCenterLoginButton = gameCenter;
@@ -207,7 +208,10 @@ public static partial class GameScene
             for (int i = 0; i < 3; i++)
             {
                 Item shopItem = item(skins[list][i], costs[i], types[list], laneColors[i]);
-                items.Add(shopItem);
+                if (costs[i] > 0)
+                {
+                    items.Add(shopItem);
+                }
                 itemBehaviour(shopItem, listGo.transform);
             }
         }

@@ -101,7 +101,7 @@ public static partial class GameScene
         Button("DiamondsCheatButton", diamonds.transform, gui.DiamondsCheat);
         gui.DiamondHUDPos = diamonds.GetComponent<RectTransform>();
 
-        GameObject strikes = Ui("StrikesScore", hud.transform, false);
+        GameObject strikes = Ui("StrikesScore", hud.transform);
         Text strikesValue = Label("StrikesValue", strikes.transform, "0");
         strikesValue.tag = Tags.StrikesValueText;
         LevelsUpdater levelsUpdater = strikes.Add<LevelsUpdater>();
@@ -149,7 +149,6 @@ public static partial class GameScene
         bonusText.gameObject.SetActive(false);
         i_Game.GiftTexts = new[] { bonusText };
 
-        tutorial.TutorialText = Label("TutorialText", hud.transform);
         tutorial.Hands = new[]
         {
             Ui("Hand-Aim", hud.transform, false), Ui("Hand-Aim2", hud.transform, false), Ui("Hand-Curve", hud.transform, false)

@@ -213,7 +213,7 @@ public static partial class GameScene
             PinPos pos = marker.Add<PinPos>();
             if (i == i_MovingPin)
             {
-                GameObject dest = Make("MoveDest", marker.transform, new Vector3(0.3f, 0f, 0f));
+                GameObject dest = Make("MoveDest", marker.transform, new Vector3(-0.3f, 0f, 0f));
                 dest.Add<MeshRenderer>();
                 pos.MoveDest = dest.Add<PinPos>();
             }

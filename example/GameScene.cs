@@ -39,7 +39,7 @@ public static partial class GameScene
         IAPManager iap = Make("IAPManager", null).Add<IAPManager>();
         LivesTimer livesTimer = Make("LivesTimer", null).Add<LivesTimer>();
         livesTimer.LivesToStartTimer = 4;
-        Make("NotificationPocketPins", null).Add<NotificationPocketPins>();
+        Make("Notifications", null).Add<NotificationPocketPins>();
 
         GameObject cameraGo = Make("Main Camera", null, new Vector3(0f, 2.2f, -2.6f));
         cameraGo.tag = "MainCamera";
@@ -53,7 +53,7 @@ public static partial class GameScene
         TrajectoryDesigner dots = buildDots();
         Game gameA = buildGame("GameA", Vector3.zero, ball, 3);
         Game gameB = buildGame("GameB", new Vector3(20.1f, 0f, 17.3f), ball, 3);
-        Game gift = buildGame("GiftGame", new Vector3(40.2f, 0f, 34.6f), ball, 3);
+        Game gift = buildGame("GiftGame", new Vector3(-20.1f, 0f, 17.3f), ball, 3);
         LevelManager levels = buildLevels();
 
         LanesManager lanes = Make("LanesManager", null).Add<LanesManager>();

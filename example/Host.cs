@@ -61,7 +61,8 @@ public class Host
 
         Stopwatch clock = Stopwatch.StartNew();
         long frame = 0;
-        int framesToWait = 0;
+        // As on a device, the first frame (Awake, OnEnable, Start) runs before any command.
+        int framesToWait = 1;
         while (!IsQuitting)
         {
             if (framesToWait == 0)

@@ -62,6 +62,7 @@ public class FeatureTests
             Assert.Contains("Text BonusText: It's Gift Time!", screen);
             Assert.Contains("Text GiftTimer: 59:5", screen);
             Assert.Contains("Lane GiftGame: input WaitingInput", screen);
+            Assert.Contains(" 0 down", screen);
 
             player.ThrowWide();
             player.Do("wait 5");

@@ -9,9 +9,9 @@ public class PlayTests
         using (Player player = new Player())
         {
             player.Do("down 540 400", "wait 0.5");
-            Assert.Contains("Text TutorialText: 1. Drag to Aim", player.Show());
+            Assert.Contains("Text StrikesValue: 1. Drag to Aim", player.Show());
             player.Do("move 540 300", "move 540 200", "up", "wait 0.5");
-            Assert.Contains("Text TutorialText: 2. Tap To Shoot", player.Show());
+            Assert.Contains("Text StrikesValue: 2. Tap To Shoot", player.Show());
             player.Do("down 540 400", "up", "wait 6");
 
             string screen = player.Show();
@@ -23,7 +23,9 @@ public class PlayTests
             player.ThrowStraight();
             player.Do("wait 6");
 
-            Assert.Contains("Text StrikesValue: 2", player.Show());
+            screen = player.Show();
+            Assert.Contains("Text StrikesValue: 2", screen);
+            Assert.DoesNotContain("Drag to Aim", screen);
             Assert.True(DataManager.Instance.HasDoneTutorial);
         }
     }

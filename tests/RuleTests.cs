@@ -81,6 +81,23 @@ public class RuleTests
     }
 
     [Fact]
+    public void AMovingPinGoesToAndFroOnAClearPath()
+    {
+        using (Player player = new Player())
+        {
+            LevelManager levels = Object.FindObjectOfType<LevelManager>();
+            Level moving = levels.LevelsConfig.SelectMany(c => c.Levels).First(l => l.PinsTransformPositions.Any(p => p.MoveDest != null));
+            levels.Randomize(GameManager.Instance.CurrentGame, 12, moving);
+            Pin pin = GameManager.Instance.CurrentGame.PinPool.Pins.First(p => p.Move);
+            float start = pin.transform.localPosition.x;
+            player.Do("wait 1.5");
+            Assert.Equal(start - 0.3f, pin.transform.localPosition.x, 2);
+            player.Do("wait 1.5");
+            Assert.Equal(start, pin.transform.localPosition.x, 2);
+        }
+    }
+
+    [Fact]
     public void PinsPushedIntoTheGutterOrThePinKillerFallAndCompleteTheLevel()
     {
         using (Player player = new Player())

@@ -122,7 +122,7 @@ public class SettingsTests
             Assert.False(DataManager.Instance.HasDoneTutorial);
             string screen = player.Show();
             Assert.Contains("Screens: HUD\n", screen);
-            Assert.Contains("Text TutorialText: 1. Drag to Aim", screen);
+            Assert.Contains("Text StrikesValue: 1. Drag to Aim", screen);
         }
     }
 

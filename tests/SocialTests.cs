@@ -36,9 +36,12 @@ public class SocialTests
             player.Launch();
             Assert.True(LoginHandler.IsPlayFabAuthenticated());
             Assert.True(FB.IsLoggedIn);
-            LoginHandler.LogOut();
+            player.Do("click SocialLoginUIButton", "click LogOutButton");
             Assert.False(LoginHandler.IsPlayFabAuthenticated());
             Assert.False(FB.IsLoggedIn);
+            player.Restart();
+            player.Do("click LeaderboardButton", "wait 0.5");
+            Assert.Contains("Text LeaderboardLoading: Loading...", player.Show());
         }
     }
 

@@ -68,8 +68,10 @@ public class StoreTests
             Assert.Contains("Buy3Pack", player.Show());
             Item[] owned = Object.FindObjectOfType<StoreScreen>().ShopItems.Where(i => DataManager.Instance.LoadUnique(i.DataType + i.ObjectName)).ToArray();
             Assert.Equal(3, owned.Length);
+            player.Do("click Buy3PackCloseButton", "click Buy3PackButton", "click Buy3PackCloseButton", "click StoreCloseButton", "click StoreButton");
+            Assert.Contains("Buy3PackButton is not interactable", player.Do("click Buy3PackButton"));
 
-            string restored = player.Do("click Buy3PackCloseButton", "click StoreCloseButton", "click RestoreButton");
+            string restored = player.Do("click StoreCloseButton", "click RestoreButton");
             Assert.Contains("Restore Complete-unlock_all", restored);
             Assert.Contains("Already Purchased UnlockAll", restored);
         }
