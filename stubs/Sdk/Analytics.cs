@@ -40,12 +40,12 @@ namespace GameAnalyticsSDK
     public static class GameAnalytics
     {
         public static readonly List<string> Sent = new List<string>();
+        private static string s_Build;
 
         static GameAnalytics()
         {
             Engine.OnReset += () => Sent.Clear();
         }
-        private static string s_Build;
 
         private static void send(string i_Event)
         {
