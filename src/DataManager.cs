@@ -135,8 +135,8 @@ public class DataManager : Singleton<DataManager>
 
     public bool IsVibrationSetForFirstTime
     {
-        get { return GetBool(eDataTypeInt.IsVibrationEnabled); }
-        set { SaveBool(eDataTypeInt.IsVibrationEnabled, value); }
+        get { return GetBool(eDataTypeInt.IsVibrationSetForFirstTime); }
+        set { SaveBool(eDataTypeInt.IsVibrationSetForFirstTime, value); }
     }
 
     public bool IsVibrationEnabled
@@ -699,6 +699,7 @@ public class DataManager : Singleton<DataManager>
         if (!m_DataString.TryGetValue(i_eDataType, out m_DummyString))
         {
             Debug.LogError(string.Format("Can't get {0} data. Please check your code!!!", i_eDataType));
+            m_DummyString = i_Default;
         }
 
         if (m_DummyString == string.Empty && i_Default != string.Empty)

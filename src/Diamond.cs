@@ -3,7 +3,7 @@ using UnityEngine;
 
 /// <summary>
 /// Spinning pickup. Touching any trigger collider hides the mesh, shows the burst particles and
-/// stops the spin.
+/// stops the spin. The hidden mesh marks it collected until the lane shows it again.
 /// </summary>
 public class Diamond : MonoBehaviour
 {
@@ -19,6 +19,11 @@ public class Diamond : MonoBehaviour
 
     private void OnTriggerEnter(Collider other)
     {
+        if (!MeshRenderer.enabled)
+        {
+            return;
+        }
+
         MeshRenderer.enabled = false;
         ParticleSystem.gameObject.SetActive(true);
         StopAnimations();

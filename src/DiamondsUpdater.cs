@@ -27,6 +27,8 @@ public class DiamondsUpdater : MonoBehaviour
 
     private void onDiamondsValueChanged(int i_Value)
     {
+        // A count still running stops where it is, and the new one starts from there.
+        DOTween.Kill(this);
         int lastValue = 0;
         // The last shown text is the starting point; text that fails to parse starts the count
         // from 0.
@@ -42,7 +44,7 @@ public class DiamondsUpdater : MonoBehaviour
         else
         {
             
-            DOTween.To(x => Text.text = ((int)x).ToString(), lastValue, currentValue, Duration);
+            DOTween.To(x => Text.text = ((int)x).ToString(), lastValue, currentValue, Duration).SetId(this);
         }
 
     }

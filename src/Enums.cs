@@ -40,7 +40,8 @@ public enum eDataTypeInt
     StartWithTutorial,
     IsRated,
     IsShowRateForbidden,
-    IsAvatarHandPointingShown
+    IsAvatarHandPointingShown,
+    IsVibrationSetForFirstTime
 }
 
 public enum eDataTypeString

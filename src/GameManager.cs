@@ -570,7 +570,7 @@ public class GameManager : Singleton<GameManager>
         AnalyticsEvent.LevelComplete(Singleton<DataManager>.Instance.StrikesBest);
 
         Debug.LogErrorFormat("CurrentGameRounds: {0} GameOverRoundsInterstitial: {1}", Singleton<DataManager>.Instance.CurrentGameRounds, GameOverRoundsInterstitial);
-        if(Singleton<DataManager>.Instance.CurrentGameRounds % GameOverRoundsInterstitial == 0)
+        if(GameOverRoundsInterstitial > 0 && Singleton<DataManager>.Instance.CurrentGameRounds % GameOverRoundsInterstitial == 0)
         {
             Debug.LogError("Showing GameOver Ad");
             AdsMediationManager.Instance.ShowInterstitial();
@@ -614,7 +614,7 @@ public class GameManager : Singleton<GameManager>
             }
         }
 
-        if(pinsDown == CurrentGame.PinsNumberToHit)
+        if(pinsDown >= CurrentGame.PinsNumberToHit)
         {
             LevelComplete();
         }

@@ -42,6 +42,7 @@ public class Gift : MonoBehaviour
         IsGiftEnabled = false;
         if (Glow != null)
         {
+            Glow.DOKill();
             Glow.enabled = false;
             Particles.SetActive(false);
         }

@@ -2,8 +2,8 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// Shows collected diamonds and offers one extra gift screen per open while a reward video is
-/// ready.
+/// Shows collected diamonds and, while a reward video is ready, offers one extra gift screen once
+/// until the scene reloads.
 /// </summary>
 public class GiftSummaryUpdater : MonoBehaviour
 {

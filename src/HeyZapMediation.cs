@@ -115,9 +115,9 @@ public class HeyZapMediation
     {
         if (!Application.isEditor)
         {
-            if (HZVideoAd.IsAvailable())
+            if (HZInterstitialAd.IsAvailable())
             {
-                HZVideoAd.Show();
+                HZInterstitialAd.Show();
             }
             else
             {

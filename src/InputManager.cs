@@ -209,6 +209,14 @@ public class InputManager : Singleton<InputManager>
 
     private void DrawInput()
     {
+        // The same lives rule as PowerAndAimInput: no throw without lives, except in the gift game.
+        if (Singleton<DataManager>.Instance.Lives == 0 &&
+            !Singleton<DataManager>.Instance.UnlimitedLives &&
+            Singleton<GameManager>.Instance.CurrentGame != Singleton<GameManager>.Instance.GiftGame)
+        {
+            return;
+        }
+
         if (DrawInputLinesPath)
         {
             DrawInputLine();

@@ -31,9 +31,7 @@ public class LevelConfig : MonoBehaviour
             if (transform.GetChild(i).GetComponent<Level>() != null)
             {
                 Levels.Add(transform.GetChild(i).GetComponent<Level>());
-                // Levels[i] uses the child index, so it is only right while every child up to i
-                // has a Level.
-                Levels[i].name = string.Format("Level-{0}",i + 1);
+                Levels[Levels.Count - 1].name = string.Format("Level-{0}",Levels.Count);
             }
         }
     }

@@ -162,9 +162,8 @@ public class LevelManager : MonoBehaviour
         if (selectedList == null)
         {
             // When no config covers the strike count, a random config is chosen from index 1
-            // upward, so LevelsConfig[0] is never the fallback. With only one config the range is
-            // empty and returns 1, which is out of bounds.
-            int rnd = Random.Range(1, LevelsConfig.Length);
+            // upward, so LevelsConfig[0] is the fallback only when it is the only config.
+            int rnd = Random.Range(Mathf.Min(1, LevelsConfig.Length - 1), LevelsConfig.Length);
             selectedList = LevelsConfig[rnd].Levels;
         }
 
@@ -299,9 +298,9 @@ public class LevelManager : MonoBehaviour
             }
         }
 
-        Game.MovingObstacle.SetActive(false);
         if (Game.MovingObstacle != null)
         {
+            Game.MovingObstacle.SetActive(false);
             if (i_Level.MovingObstaclePosition != null)
             {
                 Game.MovingObstacle.SetActive(true);
@@ -314,9 +313,9 @@ public class LevelManager : MonoBehaviour
             }
         }
 
-        Game.HalfCircle.SetActive(false);
         if (Game.HalfCircle != null)
         {
+            Game.HalfCircle.SetActive(false);
             if (i_Level.HalfCirclePosition != null)
             {
                 Game.HalfCircle.transform.localPosition = i_Level.HalfCirclePosition.localPosition;
@@ -332,9 +331,9 @@ public class LevelManager : MonoBehaviour
             }
         }
         
-        Game.RotatingWall.SetActive(false);
         if (Game.RotatingWall != null)
         {
+            Game.RotatingWall.SetActive(false);
             if (i_Level.RotatingWallPosition != null)
             {
                 Game.RotatingWall.transform.localPosition = i_Level.RotatingWallPosition.localPosition;

@@ -35,6 +35,12 @@ public class LevelsUpdater : Singleton<LevelsUpdater>
         }
     }
 
+    private void OnDestroy()
+    {
+        // A pending value update must not reach the destroyed text.
+        DOTween.Kill(this);
+    }
+
     #endregion
 
     #region PrivateMethods
@@ -54,7 +60,7 @@ public class LevelsUpdater : Singleton<LevelsUpdater>
             // ScaleTime in all, e.g. 0.7 s.
             Text.transform.DOScale(transform.localScale * Scale, ScaleTime).SetLoops(2, LoopType.Yoyo);
             ParticleSystem.Emit(30);
-        });
+        }).SetId(this);
     }
 
     #endregion

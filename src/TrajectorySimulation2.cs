@@ -22,9 +22,16 @@ public class TrajectorySimulation2 : MonoBehaviour {
 
     private bool stop;
     private Vector3 velocity;
+    private bool m_IsClicked;
     void Start()
     {
         orgpos = transform.position;
+    }
+
+    void Update()
+    {
+        // Input is read each frame and kept for the next physics step, which a frame may lack.
+        m_IsClicked |= Input.GetMouseButtonDown(0);
     }
 
     void FixedUpdate()
@@ -34,18 +41,19 @@ public class TrajectorySimulation2 : MonoBehaviour {
         Mass = rb.mass;
         Drag = rb.drag;
         rb.useGravity = true;
-        if (Input.GetMouseButtonDown(0))
+        if (m_IsClicked)
         {
+            m_IsClicked = false;
             stop = true;
             // Impulse-like start speed: force 100 on a mass of 2 gives 50 units per second
-            // forward.
-            rb.velocity =velocity = (Vector3.forward * force / Mass);
+            // forward. Only the script moves the body from here on.
+            velocity = (Vector3.forward * force / Mass);
         }
         if (!stop)
         {
             // Preview runs every physics step until the first click; the array is new each call
-            // and holds at most 300 points.
-            GetPositions(transform.position, Vector3.forward, 0.15f, new Vector3[300]);
+            // and holds MaxPoints points.
+            GetPositions(transform.position, Vector3.forward, 0.15f, new Vector3[MaxPoints]);
         }
         else
         {
@@ -68,8 +76,7 @@ public class TrajectorySimulation2 : MonoBehaviour {
     public int GetPositions(Vector3 startPos, Vector3 direction, float yFloor, Vector3[] positions)
     {
         LineRenderer line = gameObject.GetComponent<LineRenderer>();
-        // Unused line slots keep their old positions when the loop breaks early, because the count
-        // is not trimmed.
+        // The count is trimmed to the points drawn once the loop ends.
         line.positionCount = MaxPoints;
         float tFlightTime = Time.fixedDeltaTime;
         int num = positions.Length;
@@ -97,6 +104,7 @@ public class TrajectorySimulation2 : MonoBehaviour {
                 j++;
             }
         }
+        line.positionCount = numToFire;
         return numToFire;
     }
 

@@ -26,6 +26,7 @@ public class TrajectorySimulation3 : MonoBehaviour {
 
     private bool stop;
     private Vector3 velocity;
+    private bool m_IsClicked;
     void Start()
     {
         orgpos = transform.position;
@@ -36,6 +37,12 @@ public class TrajectorySimulation3 : MonoBehaviour {
         StartCoroutine(Sample());
     }
 
+    void Update()
+    {
+        // Input is read each frame and kept for the next physics step, which a frame may lack.
+        m_IsClicked |= Input.GetMouseButtonDown(0);
+    }
+
     void FixedUpdate()
     {
         rb = GetComponent<Rigidbody>();
@@ -43,8 +50,9 @@ public class TrajectorySimulation3 : MonoBehaviour {
         Mass = rb.mass;
         Drag = rb.drag;
         rb.useGravity = true;
-        if (Input.GetMouseButtonDown(0))
+        if (m_IsClicked)
         {
+            m_IsClicked = false;
             rb.velocity =(Vector3.forward * force *Time.fixedDeltaTime);
         }
     }

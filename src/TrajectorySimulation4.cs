@@ -29,9 +29,18 @@ public class TrajectorySimulation4 : MonoBehaviour {
     private Vector3 velocity;
 
     private bool en;
+    private bool m_IsClicked;
+    private bool m_IsPreviewKeyPressed;
     void Start()
     {
         orgpos = transform.position;
+    }
+
+    void Update()
+    {
+        // Input is read each frame and kept for the next physics step, which a frame may lack.
+        m_IsClicked |= Input.GetMouseButtonDown(0);
+        m_IsPreviewKeyPressed |= Input.GetKeyDown(KeyCode.O);
     }
 
     void FixedUpdate()
@@ -42,13 +51,15 @@ public class TrajectorySimulation4 : MonoBehaviour {
         Drag = rb.drag;
         rb.useGravity = true;
 
-        if (Input.GetKeyDown(KeyCode.O))
+        if (m_IsPreviewKeyPressed)
         {
+            m_IsPreviewKeyPressed = false;
             // Drawn only on key press; the array argument is never written by GetPositions here.
             GetPositions(transform.position, Vector3.forward, 0.01f, new Vector3[300]);
         }
-        if (Input.GetMouseButtonDown(0))
+        if (m_IsClicked)
         {
+            m_IsClicked = false;
             velocity = (Vector3.forward * force / Mass);
             en = true;
         }

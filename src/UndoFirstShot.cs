@@ -24,7 +24,7 @@ public class UndoFirstShot : MonoBehaviour
         Image.enabled = false;
         m_OrgPosition = transform.localPosition;
 
-        // Hide runs a relative move, so the button starts 500 units right of its placed position.
+        // Hide moves the button to 500 units right of its placed position.
         Hide();
     }
 
@@ -82,9 +82,8 @@ public class UndoFirstShot : MonoBehaviour
         if (Image != null)
         {
             transform.DOKill();
-            // Relative move: each Hide shifts another 500 from wherever the button is, while Show
-            // returns it to the stored x.
-            transform.DOLocalMoveX(Vector3.right.x * 500, Duration).SetEase(EaseOut).SetRelative().OnComplete(() => Image.enabled = false) ;
+            // The button rests 500 right of the stored x, while Show returns it to the stored x.
+            transform.DOLocalMoveX(m_OrgPosition.x + Vector3.right.x * 500, Duration).SetEase(EaseOut).OnComplete(() => Image.enabled = false) ;
         }
     }
 

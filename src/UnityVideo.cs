@@ -31,10 +31,9 @@ public class UnityVideo
     {
         m_PlaceIdAndroid = i_PlaceIDAndroid;
         m_PlaceIdIOS = i_PlaceIDIos;
-        // The Android id is always used as the game id, on iOS too.
-        m_GameId = m_PlaceIdAndroid;
+        m_GameId = Application.platform == RuntimePlatform.IPhonePlayer ? m_PlaceIdIOS : m_PlaceIdAndroid;
         Debug.LogErrorFormat("UnityAds Init with: {0}", m_GameId);
-        Advertisement.Initialize(m_GameId);
+        Advertisement.Initialize(m_GameId, i_TestAds);
     }
 
     public void ShowReward(Action<string> i_Callback)
@@ -93,8 +92,8 @@ public class UnityVideo
     public bool IsRewardVideoAvailable()
     {
         bool v_RewardVideoAvailable = false;
-        // IsReady is only asked once initialization has finished.
-        v_RewardVideoAvailable = Advertisement.isInitialized && Advertisement.IsReady();
+        // IsReady is only asked once initialization has finished, for the placement that is shown.
+        v_RewardVideoAvailable = Advertisement.isInitialized && Advertisement.IsReady(m_PlacementId);
         return v_RewardVideoAvailable;
     }
 }

@@ -28,6 +28,7 @@ public class AdsTests
             string printed = player.Do("wait 6");
             Assert.Contains("Showing GameOver Ad", printed);
             Assert.Contains("[Ads] Heyzap shows interstitial", printed);
+            Assert.Contains("Ads-HeyZap: Shown Interstitial from network", printed);
 
             player.Launch();
             player.Do("wait 3.2");
@@ -47,7 +48,7 @@ public class AdsTests
     [Fact]
     public void WithoutBannerTheFlyInMovesDownAndNoInterstitialShows()
     {
-        string off = "{ \"IsBannerEnabled\": false, \"IsInterstitialEnabled\": false, \"GameStrikesInterstitial\": 1 }";
+        string off = "{ \"IsBannerEnabled\": false, \"IsInterstitialEnabled\": false, \"GameStrikesInterstitial\": 1, \"GameOverRoundsInterstitial\": 0 }";
         using (Player player = new Player("BOWLING_REMOTE_SETTINGS", off))
         {
             player.SkipTutorial();
@@ -59,6 +60,15 @@ public class AdsTests
             printed = player.Do("wait 3");
             Assert.Contains("Interstitial is disabled by RemoteSettings", printed);
             Assert.DoesNotContain("[Ads] Heyzap shows interstitial", printed);
+
+            player.Do("wait 3");
+            for (int i = 0; i < 3; i++)
+            {
+                player.ThrowWide();
+                player.Do("wait 5");
+            }
+            player.Do("wait 7");
+            Assert.Contains("Screens: HUD, GameOver\n", player.Show());
         }
     }
 

@@ -24,6 +24,12 @@ public class FeatureTests
             ball = GameManager.Instance.CurrentGame.BowlingBall.Rigidbody;
             player.Do("down 540 400", "move 540 500", "move 540 600", "move 540 700", "move 540 500");
             Assert.True(ball.velocity.z > 2.5f);
+
+            DataManager.Instance.Lives = 0;
+            player.Do("up", "click RestartButton", "wait 1");
+            ball = GameManager.Instance.CurrentGame.BowlingBall.Rigidbody;
+            player.Do("down 540 400", "move 540 500", "move 540 600", "move 540 700", "move 540 800", "up");
+            Assert.Equal(Vector3.zero, ball.velocity);
         }
     }
 
@@ -190,9 +196,14 @@ public class FeatureTests
             Assert.True(undo.enabled);
             Assert.Equal(GameInputState.InputPhase, GameManager.Instance.CurrentInputState);
 
+            float shownX = undo.transform.localPosition.x;
             player.Do("click UndoButton");
             Assert.Equal(GameInputState.WaitingInput, GameManager.Instance.CurrentInputState);
             Assert.Equal(Vector3.zero, InputManager.Instance.ForceVector);
+
+            player.ThrowStraight();
+            player.Do("down 540 400", "up", "wait 1.5");
+            Assert.Equal(shownX + 500f, undo.transform.localPosition.x, 1);
         }
     }
 }

@@ -40,6 +40,11 @@ public class PlayTests
 
             Assert.Contains("[Sound] DiamondPickup", printed);
             Assert.Contains("Text DiamondsValue: 1", player.Show());
+
+            Diamond diamond = GameManager.Instance.CurrentGame.Diamonds1[0];
+            GameManager.Instance.CurrentGame.PinPool.Pins[0].transform.position = diamond.transform.position;
+            player.Do("wait 1");
+            Assert.Equal(1, DataManager.Instance.Diamonds);
         }
     }
 

@@ -87,7 +87,9 @@ public class RuleTests
         {
             LevelManager levels = Object.FindObjectOfType<LevelManager>();
             Level moving = levels.LevelsConfig.SelectMany(c => c.Levels).First(l => l.PinsTransformPositions.Any(p => p.MoveDest != null));
-            levels.Randomize(GameManager.Instance.CurrentGame, 12, moving);
+            Game game = GameManager.Instance.CurrentGame;
+            game.MovingObstacle = game.HalfCircle = game.RotatingWall = null;
+            levels.Randomize(game, 12, moving);
             Pin pin = GameManager.Instance.CurrentGame.PinPool.Pins.First(p => p.Move);
             float start = pin.transform.localPosition.x;
             player.Do("wait 1.5");

@@ -68,16 +68,29 @@ public class ToolTests
             Assert.Contains("Debug lines: (-3.00, 0.50, 0.00) -> (-3.00, 0.50, 5.75), (-3.00, 0.50, 5.75) -> (-3.00, 0.50, 2.75)", screen);
 
             player.Do("wait 0.1");
-            Assert.True(Player.Find("Simulation2").GetComponent<LineRenderer>().positionCount > 0);
+            LineRenderer line = Player.Find("Simulation2").GetComponent<LineRenderer>();
+            Assert.InRange(line.positionCount, 1, Player.Find("Simulation2").GetComponent<TrajectorySimulation2>().MaxPoints - 1);
+            Assert.All(Enumerable.Range(0, line.positionCount), i => Assert.True(line.GetPosition(i).z > 0f));
             Assert.True(Player.Find("Simulation3Ghost").transform.position.z > 0f);
 
-            player.Do("key O");
-            Assert.Equal(Player.Find("Simulation4").GetComponent<TrajectorySimulation4>().MaxPoints, Player.Find("Simulation4").GetComponent<LineRenderer>().positionCount);
+            // A frame in six runs no physics step; the click and the key are each tried on every frame.
+            for (int frame = 0; frame < 6; frame++)
+            {
+                player.Launch(PrototypeScene.k_Name);
+                player.Host.Frames(frame);
+                player.Do("key O", "wait 0.05");
+                Assert.Equal(Player.Find("Simulation4").GetComponent<TrajectorySimulation4>().MaxPoints, Player.Find("Simulation4").GetComponent<LineRenderer>().positionCount);
 
-            player.Do("down 540 900", "up", "wait 0.2");
-            Assert.True(Player.Find("Simulation2").transform.position.z > 1f);
-            Assert.True(Player.Find("Simulation3").transform.position.z > 0.1f);
-            Assert.True(Player.Find("Simulation4").transform.position.z > 1f);
+                line = Player.Find("Simulation2").GetComponent<LineRenderer>();
+                Vector3[] preview = Enumerable.Range(0, line.positionCount).Select(i => line.GetPosition(i)).ToArray();
+                player.Do("down 540 900");
+                float clickTime = Time.fixedTime;
+                player.Do("up", "wait 0.05");
+                int steps = (int)System.Math.Round((Time.fixedTime - clickTime) / Time.fixedDeltaTime);
+                Assert.Equal(preview[steps - 1].z, Player.Find("Simulation2").transform.position.z, 3);
+                Assert.True(Player.Find("Simulation3").transform.position.z > 0.01f);
+                Assert.True(Player.Find("Simulation4").transform.position.z > 1f);
+            }
         }
     }
 }

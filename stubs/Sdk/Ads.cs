@@ -107,11 +107,6 @@ namespace Heyzap
         /// Interstitials are fetched by the SDK itself once started.
         /// </summary>
         public static bool IsAvailable() { return HeyzapAds.s_Started; }
-    }
-
-    public static class HZVideoAd
-    {
-        public static bool IsAvailable() { return HeyzapAds.s_Started; }
 
         public static void Show()
         {
