@@ -603,10 +603,10 @@ public class DataManager : Singleton<DataManager>
 
     private bool IsIntKeyExists(eDataTypeInt i_Data)
     {
-        bool keyExits = false;
+        bool keyExists = false;
         try
         {
-            keyExits = ES3.KeyExists(i_Data.ToString());
+            keyExists = ES3.KeyExists(i_Data.ToString());
         }
         catch (Exception e)
         {
@@ -615,7 +615,7 @@ public class DataManager : Singleton<DataManager>
             Debug.LogError(errorMsg);
             GoogleAnalyticsV4.instance.LogEvent("Exception", "DataManager-IsIntKeyExists", errorMsg, 0);
         }
-        return keyExits;
+        return keyExists;
     }
     
     public void SaveIntAdd(eDataTypeInt i_Data, int i_Value = 1)

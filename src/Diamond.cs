@@ -44,7 +44,7 @@ public class Diamond : MonoBehaviour
 
         if (PlaySound)
         {
-            Singleton<SoundManager>.Instance.PlayDiamonPickupSound();
+            Singleton<SoundManager>.Instance.PlayDiamondPickupSound();
         }
 
     }

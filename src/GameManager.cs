@@ -362,7 +362,7 @@ public class GameManager : Singleton<GameManager>
         {
             Singleton<DataManager>.Instance.HasDoneTutorial = true;
             Singleton<DataManager>.Instance.StartWithTutorial = false;
-            Singleton<TutorialManager>.Instance.Hideall();
+            Singleton<TutorialManager>.Instance.HideAll();
         }
 
         if(i_ShowStrikeParticles)

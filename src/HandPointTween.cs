@@ -10,11 +10,11 @@ public class HandPointTween : MonoBehaviour
     public Vector3 DestRotation;
     public float Duration = 1f;
 
-    private Quaternion m_OrginalRotation;
+    private Quaternion m_OriginalRotation;
 
     private void Awake()
     {
-        m_OrginalRotation = transform.localRotation;
+        m_OriginalRotation = transform.localRotation;
     }
     private void OnEnable()
     {
@@ -26,7 +26,7 @@ public class HandPointTween : MonoBehaviour
         if (!DataManager.Instance.IsAvatarHandPointingShown)
         {
             // Resets rotation so each enable loops from the same start.
-            transform.localRotation = m_OrginalRotation;
+            transform.localRotation = m_OriginalRotation;
             transform.DOLocalRotate(DestRotation, Duration).SetLoops(-1, LoopType.Yoyo);
         }
         else

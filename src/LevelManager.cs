@@ -43,7 +43,7 @@ public class LevelManager : MonoBehaviour
     }
 
     [Inspector(group = "Editor Button")]
-    public void ShuffelLevelsList()
+    public void ShuffleLevelsList()
     {
         shuffleAll();
     }

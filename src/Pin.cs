@@ -18,7 +18,7 @@ public class Pin : MonoBehaviour
 
     bool m_CheckForPinFall;
     GameObject m_RotatePivot;
-    Vector3 m_OrginalLocalPosition;
+    Vector3 m_OriginalLocalPosition;
 
     void Awake()
     {
@@ -27,7 +27,7 @@ public class Pin : MonoBehaviour
             RigidBody = GetComponent<Rigidbody>();
         }
 
-        m_OrginalLocalPosition = RigidBody.transform.localPosition;
+        m_OriginalLocalPosition = RigidBody.transform.localPosition;
     }
 
     void OnEnable()
@@ -124,7 +124,7 @@ public class Pin : MonoBehaviour
 
         if (Application.isPlaying)
         {
-            RigidBody.transform.localPosition = m_OrginalLocalPosition;
+            RigidBody.transform.localPosition = m_OriginalLocalPosition;
         }
         RigidBody.isKinematic = false;
     }

@@ -10,8 +10,8 @@ public class ScaleByAspectRatio : MonoBehaviour
         // values.
         float aspectRatioLerpFactor = Mathf.InverseLerp(Constants.MinMaxAspectRatio.x, Constants.MinMaxAspectRatio.y, Singleton<CameraManager>.Instance.Camera.aspect);
 
-        float mixMaxScaleMultiplier = Mathf.Lerp(this.MinMaxValueByAspectRatio.x, this.MinMaxValueByAspectRatio.y, aspectRatioLerpFactor);
+        float scaleMultiplier = Mathf.Lerp(this.MinMaxValueByAspectRatio.x, this.MinMaxValueByAspectRatio.y, aspectRatioLerpFactor);
         // The whole scale is replaced uniformly, discarding any authored scale.
-        this.transform.localScale = Vector3.one * mixMaxScaleMultiplier;
+        this.transform.localScale = Vector3.one * scaleMultiplier;
     }
 }

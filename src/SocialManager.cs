@@ -117,7 +117,7 @@ public class SocialManager : Singleton<SocialManager>
     {
         try
         {
-            m_PlayFabHelper.GetLeaderboardPlayerPosition(SocialManager.k_LeaderboardName, (userNameCloud, leaderboarRankdPositionCloud, bestStrikesValueCloud) =>
+            m_PlayFabHelper.GetLeaderboardPlayerPosition(SocialManager.k_LeaderboardName, (userNameCloud, leaderboardRankPositionCloud, bestStrikesValueCloud) =>
             {
                 // A cloud score of 0 is treated as "no score yet", so the local best is uploaded
                 // and the rank pulled afterwards.
@@ -128,12 +128,12 @@ public class SocialManager : Singleton<SocialManager>
                 }
                 else
                 {
-                    Debug.LogError(string.Format("Syncing between Cloud and DataManager... UserName: {0} Rank: {1}(L) <-> {2}(C) StrikesBest {3}(L) <-> {4}(C)", userNameCloud, Singleton<DataManager>.Instance.PlayerRank, leaderboarRankdPositionCloud, Singleton<DataManager>.Instance.StrikesBest, bestStrikesValueCloud));
+                    Debug.LogError(string.Format("Syncing between Cloud and DataManager... UserName: {0} Rank: {1}(L) <-> {2}(C) StrikesBest {3}(L) <-> {4}(C)", userNameCloud, Singleton<DataManager>.Instance.PlayerRank, leaderboardRankPositionCloud, Singleton<DataManager>.Instance.StrikesBest, bestStrikesValueCloud));
 
                     // Update Player Rank Info
-                    if (Singleton<DataManager>.Instance.PlayerRank != leaderboarRankdPositionCloud)
+                    if (Singleton<DataManager>.Instance.PlayerRank != leaderboardRankPositionCloud)
                     {
-                        Singleton<DataManager>.Instance.PlayerRank = leaderboarRankdPositionCloud;
+                        Singleton<DataManager>.Instance.PlayerRank = leaderboardRankPositionCloud;
                     }
 
                     // Update StrikesBest
@@ -219,19 +219,19 @@ public class SocialManager : Singleton<SocialManager>
     {
         try
         {
-            m_PlayFabHelper.GetLeaderboardPlayerPosition(SocialManager.k_LeaderboardName, (userName, leaderboarRankdPosition, bestStrikesValue) =>
+            m_PlayFabHelper.GetLeaderboardPlayerPosition(SocialManager.k_LeaderboardName, (userName, leaderboardRankPosition, bestStrikesValue) =>
             {
-                Debug.LogError(string.Format("Pulled rank, UserName: {0} Rank: {1} StrikesBest {2}", userName, leaderboarRankdPosition, bestStrikesValue));
+                Debug.LogError(string.Format("Pulled rank, UserName: {0} Rank: {1} StrikesBest {2}", userName, leaderboardRankPosition, bestStrikesValue));
 
                 // Update Player Rank Info
-                if(Singleton<DataManager>.Instance.PlayerRank != leaderboarRankdPosition)
+                if(Singleton<DataManager>.Instance.PlayerRank != leaderboardRankPosition)
                 {
-                    Singleton<DataManager>.Instance.PlayerRank = leaderboarRankdPosition;
+                    Singleton<DataManager>.Instance.PlayerRank = leaderboardRankPosition;
                 }
                 
                 // PlayerRanks is rebuilt whenever the rank is read, before the caller's callback
                 // runs.
-                pullLeaderBoardTopAndAroundPlayer(leaderboarRankdPosition);
+                pullLeaderBoardTopAndAroundPlayer(leaderboardRankPosition);
 
                 i_Callback.InvokeSafe();
             });

@@ -87,7 +87,7 @@ public class SoundManager : Singleton<SoundManager>
 		}
 	}
 
-	public void PlayDiamonPickupSound ()
+	public void PlayDiamondPickupSound ()
 	{
 		SFXGameAudioSource.PlayOneShot (DiamondPickupSFX, 1);
 	}

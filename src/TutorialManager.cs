@@ -76,7 +76,7 @@ public class TutorialManager : Singleton<TutorialManager>
 
 	public void LevelComplete ()
 	{
-		Hideall ();
+		HideAll ();
 
 		TutorialStage = 3;
 	}
@@ -88,7 +88,7 @@ public class TutorialManager : Singleton<TutorialManager>
         {
             if (TutorialStage > 0)
             {
-                Hideall();
+                HideAll();
             }
             return;
         }
@@ -104,7 +104,7 @@ public class TutorialManager : Singleton<TutorialManager>
                 GoogleAnalyticsV4.instance.LogEvent("Tutorial", "Stage-1", "None", 0);
                 break;
 			case 1:
-				Hideall ();
+				HideAll ();
                 showTutorialText("2. Tap To Shoot");
                 TutorialStage++;
 
@@ -131,7 +131,7 @@ public class TutorialManager : Singleton<TutorialManager>
 			case 2:
 			case 5:
 				TutorialStage++;
-				Hideall ();
+				HideAll ();
 				break;
 		}
 	}
@@ -168,7 +168,7 @@ public class TutorialManager : Singleton<TutorialManager>
         }
     }
 
-	public void Hideall ()
+	public void HideAll ()
 	{
 	    // Kills tweens with this component as target only; text tweens started in showTutorialText
 	    // are not targeted at it.

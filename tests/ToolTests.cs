@@ -15,7 +15,7 @@ public class ToolTests
             Assert.Contains("[Call] returned (0.00, 0.11, 10.00)", player.Do("call Pin-1 Transform.get_position"));
 
             LevelManager levels = Object.FindObjectOfType<LevelManager>();
-            player.Do("call LevelManager LevelManager.RebuildLevels", "call LevelManager LevelManager.ShuffelLevelsList", "call LevelManager LevelManager.SetMaterials");
+            player.Do("call LevelManager LevelManager.RebuildLevels", "call LevelManager LevelManager.ShuffleLevelsList", "call LevelManager LevelManager.SetMaterials");
             Assert.Equal(3, levels.LevelsConfig.Length);
             Assert.Equal("Pin", levels.LevelsConfig[2].Levels[0].PinsTransformPositions[0].GetComponent<MeshRenderer>().sharedMaterial.name);
 
