@@ -410,20 +410,20 @@ public class GUIManager : Singleton<GUIManager>
             Screens.RateUs.SetActive(true);
     }
 
-    public void SetDiamondText(int DiamondInt, Vector3 DiamondPosition, TweenCallback i_CallBack)
+    public void SetDiamondText(int i_DiamondTextNumber, Vector3 i_DiamondPosition, TweenCallback i_CallBack)
     {
-        DiamondTexts[DiamondInt].gameObject.SetActive(true);
+        DiamondTexts[i_DiamondTextNumber].gameObject.SetActive(true);
 
-        DiamondTexts[DiamondInt].DOFade(0f, 0);
-        DiamondTexts[DiamondInt].transform.localScale = Vector3.zero;
-        DiamondTexts[DiamondInt].transform.position = Camera.main.WorldToScreenPoint(DiamondPosition);
-        DiamondTexts[DiamondInt].DOFade(1f, DiamondTextAnimationSpeed).SetId(this);
-        DiamondTexts[DiamondInt].transform.DOMove(Camera.main.WorldToScreenPoint(DiamondPosition + Vector3.up), DiamondTextAnimationSpeed).SetEase(Ease.OutBack).SetId(this);
-        DiamondTexts[DiamondInt].transform.DOScale(Vector3.one, DiamondTextAnimationSpeed).SetEase(Ease.OutBack).SetId(this);
+        DiamondTexts[i_DiamondTextNumber].DOFade(0f, 0);
+        DiamondTexts[i_DiamondTextNumber].transform.localScale = Vector3.zero;
+        DiamondTexts[i_DiamondTextNumber].transform.position = Camera.main.WorldToScreenPoint(i_DiamondPosition);
+        DiamondTexts[i_DiamondTextNumber].DOFade(1f, DiamondTextAnimationSpeed).SetId(this);
+        DiamondTexts[i_DiamondTextNumber].transform.DOMove(Camera.main.WorldToScreenPoint(i_DiamondPosition + Vector3.up), DiamondTextAnimationSpeed).SetEase(Ease.OutBack).SetId(this);
+        DiamondTexts[i_DiamondTextNumber].transform.DOScale(Vector3.one, DiamondTextAnimationSpeed).SetEase(Ease.OutBack).SetId(this);
         DOVirtual.DelayedCall(DiamondTextAnimationSpeed2 + 0.25f, i_CallBack).SetId(this);
-        DiamondTexts[DiamondInt].rectTransform.DOMove(DiamondHUDPos.position, DiamondTextAnimationSpeed2).SetDelay(DiamondTextAnimationSpeed + 0.25f).SetId(this);
-        DiamondTexts[DiamondInt].DOFade(0f, .35f).SetDelay(DiamondTextAnimationSpeed + 0.25f + DiamondTextAnimationSpeed2 - 0.25f).SetId(this);
-        DiamondTexts[DiamondInt].transform.DOScale(0, .35f).SetDelay(DiamondTextAnimationSpeed + 0.25f + DiamondTextAnimationSpeed2 - 0.25f).SetId(this);
+        DiamondTexts[i_DiamondTextNumber].rectTransform.DOMove(DiamondHUDPos.position, DiamondTextAnimationSpeed2).SetDelay(DiamondTextAnimationSpeed + 0.25f).SetId(this);
+        DiamondTexts[i_DiamondTextNumber].DOFade(0f, .35f).SetDelay(DiamondTextAnimationSpeed + 0.25f + DiamondTextAnimationSpeed2 - 0.25f).SetId(this);
+        DiamondTexts[i_DiamondTextNumber].transform.DOScale(0, .35f).SetDelay(DiamondTextAnimationSpeed + 0.25f + DiamondTextAnimationSpeed2 - 0.25f).SetId(this);
     }
 
     public void SwitchLivesGameObject()

@@ -113,7 +113,7 @@ public class GameManager : Singleton<GameManager>
     public int PinsDown;
 
     [ReadOnly]
-    public int PinsDowPinsNumberToHit;
+    public int PinsNumberToHit;
 
     [ReadOnly]
     public bool IsPinHit;
@@ -505,7 +505,7 @@ public class GameManager : Singleton<GameManager>
             // PinsDown is reset only after the swap completes. Pins that fall while the lanes are
             // moving still count toward the previous level.
             PinsDown = 0;
-            PinsDowPinsNumberToHit = CurrentGame.PinsNumberToHit;
+            PinsNumberToHit = CurrentGame.PinsNumberToHit;
 
             i_Callback.InvokeSafe();
             Singleton<TutorialManager>.Instance.NewLevel();
@@ -560,8 +560,8 @@ public class GameManager : Singleton<GameManager>
         GameOverLogic();
 
         // Game Ended In
-        string i_Tag = string.Format("CurrentGameRounds: {0} (Max: {1})  Pins: {2} (Max: {3})  Diamonds: {4}  CurrentStrikes: {5} (Best: {6}) Videos: {7} Facebook: {8}", Singleton<DataManager>.Instance.CurrentGameRounds, DataManager.Instance.GetInt(eDataTypeInt.TotalGameRounds, 0), DataManager.Instance.CurrentPins, DataManager.Instance.GetInt(eDataTypeInt.Pins, 0), DataManager.Instance.GetInt(eDataTypeInt.Diamonds, 0), Singleton<DataManager>.Instance.CurrentStrikes, DataManager.Instance.GetInt(eDataTypeInt.StrikesBest, 0), Singleton<DataManager>.Instance.TotalVideosWatched, Singleton<DataManager>.Instance.FacebookUserName);
-		GoogleAnalyticsV4.instance.LogEvent("GameOver-Details", i_Tag, "None", 0);
+        string details = string.Format("CurrentGameRounds: {0} (Max: {1})  Pins: {2} (Max: {3})  Diamonds: {4}  CurrentStrikes: {5} (Best: {6}) Videos: {7} Facebook: {8}", Singleton<DataManager>.Instance.CurrentGameRounds, DataManager.Instance.GetInt(eDataTypeInt.TotalGameRounds, 0), DataManager.Instance.CurrentPins, DataManager.Instance.GetInt(eDataTypeInt.Pins, 0), DataManager.Instance.GetInt(eDataTypeInt.Diamonds, 0), Singleton<DataManager>.Instance.CurrentStrikes, DataManager.Instance.GetInt(eDataTypeInt.StrikesBest, 0), Singleton<DataManager>.Instance.TotalVideosWatched, Singleton<DataManager>.Instance.FacebookUserName);
+		GoogleAnalyticsV4.instance.LogEvent("GameOver-Details", details, "None", 0);
 		GoogleAnalyticsV4.instance.LogEvent("GameOver", "StrikesBest", Singleton<DataManager>.Instance.StrikesBest.ToString(), 0);
 
         GameAnalyticsSDK.GameAnalytics.NewProgressionEvent(GameAnalyticsSDK.GAProgressionStatus.Complete, "game", Singleton<DataManager>.Instance.CurrentStrikes);

@@ -50,7 +50,7 @@ public class InputManager : Singleton<InputManager>
 
     [HideInInspector] public List<Vector3> m_DrawPositions = new List<Vector3>();
     [HideInInspector] public List<float> m_Angles = new List<float>();
-    [HideInInspector] public List<float> m_Angles2 = new List<float>();
+    [HideInInspector] public List<float> m_AnglesToFirstSegment = new List<float>();
 
     private bool m_CanDraw = true;
 
@@ -239,7 +239,7 @@ public class InputManager : Singleton<InputManager>
             {
                 m_DrawPositions.Clear();
                 m_Angles.Clear();
-                m_Angles2.Clear();
+                m_AnglesToFirstSegment.Clear();
                 
                 Physics.Raycast(Camera.main.ScreenPointToRay(Input.mousePosition), out m_DummyRaycastHit, 10000, int.MinValue);
                 m_FirstPressPos = m_DummyRaycastHit.point;
@@ -258,11 +258,11 @@ public class InputManager : Singleton<InputManager>
 
                     if (m_DrawPositions.Count > 2)
                     {
-                        // m_Angles holds the turn between consecutive segments. m_Angles2 holds
-                        // each new segment's angle relative to the first segment, measured around
-                        // world up.
+                        // m_Angles holds the turn between consecutive segments.
+                        // m_AnglesToFirstSegment holds each new segment's angle relative to the
+                        // first segment, measured around world up.
                         m_Angles.Add(Vector3.SignedAngle(m_DrawPositions[m_DrawPositions.Count - 2] - m_DrawPositions[m_DrawPositions.Count - 3], m_DrawPositions[m_DrawPositions.Count - 1] - m_DrawPositions[m_DrawPositions.Count - 2], Vector3.up));
-                        m_Angles2.Add(Vector3.SignedAngle(m_DrawPositions[1] - m_DrawPositions[0], m_DrawPositions[m_DrawPositions.Count - 1] - m_DrawPositions[m_DrawPositions.Count - 2], Vector3.up));
+                        m_AnglesToFirstSegment.Add(Vector3.SignedAngle(m_DrawPositions[1] - m_DrawPositions[0], m_DrawPositions[m_DrawPositions.Count - 1] - m_DrawPositions[m_DrawPositions.Count - 2], Vector3.up));
 
                         // A turn sharper than 90° ends the path early: the offending point is
                         // dropped and the ball is thrown at once.
@@ -270,7 +270,7 @@ public class InputManager : Singleton<InputManager>
                         {
                             m_DrawPositions.RemoveAt(m_DrawPositions.Count - 1);
                             m_Angles.RemoveAt(m_Angles.Count - 1);
-                            m_Angles2.RemoveAt(m_Angles2.Count - 1);
+                            m_AnglesToFirstSegment.RemoveAt(m_AnglesToFirstSegment.Count - 1);
 
                             DrawInputPlayBall();
 
@@ -320,7 +320,7 @@ public class InputManager : Singleton<InputManager>
 
         // With fewer than three points there is no angle data, so CurveForceVector keeps its
         // previous value.
-        if (m_Angles2.Count == 0)
+        if (m_AnglesToFirstSegment.Count == 0)
         {
             return;
         }
@@ -328,9 +328,9 @@ public class InputManager : Singleton<InputManager>
         // The curve axis is the force direction turned 90° about up. The signed angles are summed
         // along it, so opposite turns cancel and the sign picks the side.
         CurveForceVector = m_DummyVector3 = (Quaternion.AngleAxis(90, Vector3.up) * ForceVector).normalized;
-        for (int i = 0; i < m_Angles2.Count; i++)
+        for (int i = 0; i < m_AnglesToFirstSegment.Count; i++)
         {
-            m_DummyVector3 += (CurveForceVector.normalized * m_Angles2[i]);
+            m_DummyVector3 += (CurveForceVector.normalized * m_AnglesToFirstSegment[i]);
         }
 
         // The curve magnitude is clamped to [0, m_curveMaxForce].

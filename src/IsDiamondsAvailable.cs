@@ -117,11 +117,11 @@ public class IsDiamondsAvailable : MonoBehaviour
             {
                 m_Button.interactable = i_Show;
 
-                foreach (var i_Image in DisableImages)
+                foreach (var image in DisableImages)
                 {
-                    if(i_Image != null)
+                    if(image != null)
                     { 
-                        i_Image.color = i_Show ? Color.white : m_Button.colors.disabledColor;
+                        image.color = i_Show ? Color.white : m_Button.colors.disabledColor;
                     }
                 }
             }

@@ -169,10 +169,10 @@ public class LevelManager : MonoBehaviour
 
         // One cursor is shared by all configs, so moving between strike ranges continues the count
         // instead of restarting it. Modulo wraps it, e.g. cursor 7 with 5 levels gives index 2.
-        int getPosition = m_RandomLevelPosition % selectedList.Count;
+        int levelIndex = m_RandomLevelPosition % selectedList.Count;
         m_RandomLevelPosition = m_RandomLevelPosition + 1;
 
-        return selectedList[getPosition];
+        return selectedList[levelIndex];
     }
 
     private void setLevelObjects(Level i_Level)

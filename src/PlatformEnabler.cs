@@ -20,9 +20,9 @@ public class PlatformEnabler : MonoBehaviour
     {
         bool isEnabled = Application.platform == RuntimePlatform.IPhonePlayer ? IOS : Android;
         gameObject.SetActive(isEnabled);
-        foreach (var gameObject in GameObjects)
+        foreach (var platformObject in GameObjects)
         {
-            gameObject.SetActive(isEnabled);
+            platformObject.SetActive(isEnabled);
         }
     }
 

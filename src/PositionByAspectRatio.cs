@@ -8,8 +8,8 @@ public class PositionByAspectRatio : MonoBehaviour
 
     Vector2 m_OriginalPosition;
     
-    float m_dummyfloat;
-    Vector2 m_dummyVector2;
+    float m_AxisPosition;
+    Vector2 m_Position;
 
     void Awake()
     {
@@ -23,10 +23,10 @@ public class PositionByAspectRatio : MonoBehaviour
         // Maps camera aspect between the Constants range onto MinMaxValueByAspectRatio;
         // InverseLerp clamps, so e.g. aspect at the range midpoint with values 100 and 200 gives
         // 150.
-        m_dummyfloat = Mathf.Lerp(MinMaxValueByAspectRatio.x, MinMaxValueByAspectRatio.y, Mathf.InverseLerp(Constants.MinMaxAspectRatio.x, Constants.MinMaxAspectRatio.y, Singleton<CameraManager>.Instance.Camera.aspect));
+        m_AxisPosition = Mathf.Lerp(MinMaxValueByAspectRatio.x, MinMaxValueByAspectRatio.y, Mathf.InverseLerp(Constants.MinMaxAspectRatio.x, Constants.MinMaxAspectRatio.y, Singleton<CameraManager>.Instance.Camera.aspect));
         // Only the chosen axis is replaced; the other keeps the authored position.
-        m_dummyVector2.Set(this.Axis == eAxis.Horizontal ? m_dummyfloat : m_OriginalPosition.x, this.Axis == eAxis.Vertical ? m_dummyfloat : m_OriginalPosition.y);
+        m_Position.Set(this.Axis == eAxis.Horizontal ? m_AxisPosition : m_OriginalPosition.x, this.Axis == eAxis.Vertical ? m_AxisPosition : m_OriginalPosition.y);
 
-        RectTransform.anchoredPosition = m_dummyVector2;
+        RectTransform.anchoredPosition = m_Position;
     }
 }

@@ -9,7 +9,7 @@ public class StoreScreen : MonoBehaviour
     public Button Purchase3PackButton;
     public Button PurchaseUnlimitedLivesButton;
 
-    private int m_DummyInt;
+    private int m_OwnedItemsCount;
 
     #endregion
 
@@ -25,19 +25,19 @@ public class StoreScreen : MonoBehaviour
 
     public void CheckPurchase3PackButton()
     {
-        m_DummyInt = 0;
+        m_OwnedItemsCount = 0;
 
         for (int i = 0; i < ShopItems.Length; i++)
         {
             if (Singleton<DataManager>.Instance.LoadUnique(ShopItems[i].DataType.ToString() + ShopItems[i].ObjectName))
             {
-                m_DummyInt++;
+                m_OwnedItemsCount++;
             }
         }
 
         // Disables the 3-pack once fewer than three items are left unowned. With 10 items and 8
         // owned, 8 > 7, so it is disabled.
-        if (m_DummyInt > ShopItems.Length - 3)
+        if (m_OwnedItemsCount > ShopItems.Length - 3)
         {
             Purchase3PackButton.interactable = false;
         }

@@ -28,7 +28,7 @@ public class TrajectorySimulation4 : MonoBehaviour {
     private bool stop;
     private Vector3 velocity;
 
-    private bool en;
+    private bool m_IsMoving;
     private bool m_IsClicked;
     private bool m_IsPreviewKeyPressed;
     void Start()
@@ -61,11 +61,11 @@ public class TrajectorySimulation4 : MonoBehaviour {
         {
             m_IsClicked = false;
             velocity = (Vector3.forward * force / Mass);
-            en = true;
+            m_IsMoving = true;
         }
 
         // Once clicked, movement runs every physics step with no stop condition.
-        if(en)
+        if(m_IsMoving)
         {
             velocity += Gravity * Time.fixedDeltaTime;
             velocity *= Mathf.Clamp01((1f - Drag * Time.fixedDeltaTime));
