@@ -5,10 +5,6 @@ using UnityEngine;
 /// </summary>
 public class AttributionManager : MonoBehaviour
 {
-    
-    public AttributionManager()
-    {
-    }
 	// Use this for initialization
 	void Start () {
 		

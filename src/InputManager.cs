@@ -110,7 +110,7 @@ public class InputManager : Singleton<InputManager>
             case InputMode.Draw:
                 DrawInput();
                 break;
-            default: ;
+            default:
                 break;
         }
     }

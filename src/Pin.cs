@@ -51,7 +51,7 @@ public class Pin : MonoBehaviour
 
             // RotateAxis sets the direction of the spin: 1 or -1. SetTarget(transform) ties the
             // tween to the pin.
-            m_RotatePivot.transform.DOLocalRotate((float)RotateAxis * Vector3.up * 360, 2.5f, RotateMode.LocalAxisAdd).SetLoops(-1, LoopType.Incremental).SetEase(Ease.Linear).SetTarget(transform);
+            m_RotatePivot.transform.DOLocalRotate(RotateAxis * Vector3.up * 360, 2.5f, RotateMode.LocalAxisAdd).SetLoops(-1, LoopType.Incremental).SetEase(Ease.Linear).SetTarget(transform);
         }
     }
 

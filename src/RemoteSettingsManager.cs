@@ -218,7 +218,7 @@ public class RemoteSettingsManager : Singleton<RemoteSettingsManager>
 
     void RemoteSettingsUpdated()
     {
-        Debug.LogErrorFormat("Got Remote Update...");
+        Debug.LogError("Got Remote Update...");
         // Focus-based kill checks stay off until at least one server update has arrived, so a
         // cached IsKill alone never quits the app on resume.
         m_IsApplicationFocusTryKillEnabled = true;

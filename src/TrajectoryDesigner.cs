@@ -77,7 +77,7 @@ public class TrajectoryDesigner : Singleton<TrajectoryDesigner>
             if (!Singleton<InputManager>.Instance.IsDragging && Singleton<InputManager>.Instance.m_TouchDownCounter == 1)
             {
                 // Kept in initVel; the path below reads ForceVector directly.
-                initVel = Singleton<InputManager>.Instance.ForceVector * 0.1f * 1;
+                initVel = Singleton<InputManager>.Instance.ForceVector * 0.1f;
 
             }
 
@@ -104,7 +104,7 @@ public class TrajectoryDesigner : Singleton<TrajectoryDesigner>
         initPos = Singleton<GameManager>.Instance.CurrentGame.BowlingBall.ModelTransform.position;
 
         // The same 0.1 force scale is used here and in the curve step below.
-        Vel = Singleton<InputManager>.Instance.ForceVector * 0.1f * 1;
+        Vel = Singleton<InputManager>.Instance.ForceVector * 0.1f;
 
         CalculatedTrajectoryPos.Add(initPos);
         // Steps at fixedDeltaTime to follow the physics steps. The sideways curve is added to Vel
@@ -113,7 +113,7 @@ public class TrajectoryDesigner : Singleton<TrajectoryDesigner>
         {
             CalculatedTrajectoryPos.Add(CalculatedTrajectoryPos[i - 1] + Vel * Time.fixedDeltaTime);
 
-            Vel += Vector3.right * Singleton<InputManager>.Instance.CurveForceVector.x * 0.1f * 1 * Time.fixedDeltaTime * TrajectoryErrorCompensation;
+            Vel += Vector3.right * Singleton<InputManager>.Instance.CurveForceVector.x * 0.1f * Time.fixedDeltaTime * TrajectoryErrorCompensation;
         }
     }
 

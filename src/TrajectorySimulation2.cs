@@ -79,12 +79,10 @@ public class TrajectorySimulation2 : MonoBehaviour {
         // The count is trimmed to the points drawn once the loop ends.
         line.positionCount = MaxPoints;
         float tFlightTime = Time.fixedDeltaTime;
-        int num = positions.Length;
         int numToFire = 0;
         Vector3 velocity = direction * this.force / Mass;
         Vector3 lastPos = startPos;
 
-        int j = 0;
         for (; numToFire < MaxPoints; numToFire++)
         {
             velocity += Gravity * tFlightTime;
@@ -101,7 +99,6 @@ public class TrajectorySimulation2 : MonoBehaviour {
                 // Throws if MaxPoints exceeds the positions array length before the floor is
                 // reached.
                 positions[numToFire] = lastPos;
-                j++;
             }
         }
         line.positionCount = numToFire;
@@ -114,7 +111,7 @@ public class TrajectorySimulation2 : MonoBehaviour {
         l_Renderer.positionCount = MaxPoints;
         Vector3 l_CurrentVertex = i_StartPos;
         Vector3 l_Velocity = i_StartVelocity;
-        Vector3 l_Gravity = new Vector3(Physics.gravity.x, Physics.gravity.y, Physics.gravity.z);
+        Vector3 l_Gravity = Physics.gravity;
 
         for (int i = 0; i < l_Renderer.positionCount; i++)
         {

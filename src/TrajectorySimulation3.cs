@@ -84,12 +84,10 @@ public class TrajectorySimulation3 : MonoBehaviour {
         // When the loop ends early, the remaining slots up to MaxPoints keep stale positions.
         line.positionCount = MaxPoints;
         float tFlightTime = Time.fixedDeltaTime;
-        int num = positions.Length;
         int numToFire = 0;
         Vector3 velocity = direction * this.force / Mass;
         Vector3 lastPos = startPos;
 
-        int j = 0;
         for (; numToFire < MaxPoints; numToFire++)
         {
             velocity += Gravity * tFlightTime;
@@ -106,7 +104,6 @@ public class TrajectorySimulation3 : MonoBehaviour {
                 // The positions array must hold MaxPoints entries or this index throws before the
                 // floor is reached.
                 positions[numToFire] = lastPos;
-                j++;
             }
         }
         return numToFire;
@@ -118,7 +115,7 @@ public class TrajectorySimulation3 : MonoBehaviour {
         l_Renderer.positionCount = MaxPoints;
         Vector3 l_CurrentVertex = i_StartPos;
         Vector3 l_Velocity = i_StartVelocity;
-        Vector3 l_Gravity = new Vector3(Physics.gravity.x, Physics.gravity.y, Physics.gravity.z);
+        Vector3 l_Gravity = Physics.gravity;
 
         for (int i = 0; i < l_Renderer.positionCount; i++)
         {

@@ -98,7 +98,6 @@ public class TrajectorySimulation4 : MonoBehaviour {
         LineRenderer line = gameObject.GetComponent<LineRenderer>();
         line.positionCount = 0;
         float tFlightTime = Time.fixedDeltaTime;
-        int num = positions.Length;
         int numToFire = 0;
         Vector3 velocity = direction * this.force / Mass;
         Vector3 lastPos = startPos;
@@ -133,7 +132,7 @@ public class TrajectorySimulation4 : MonoBehaviour {
         l_Renderer.positionCount = MaxPoints;
         Vector3 l_CurrentVertex = i_StartPos;
         Vector3 l_Velocity = i_StartVelocity;
-        Vector3 l_Gravity = new Vector3(Physics.gravity.x, Physics.gravity.y, Physics.gravity.z);
+        Vector3 l_Gravity = Physics.gravity;
 
         for (int i = 0; i < l_Renderer.positionCount; i++)
         {

@@ -43,7 +43,6 @@ public class UnityVideo
             if(IsRewardVideoAvailable())
             {
                 // Replacing the callback drops any reward still pending from an earlier show.
-                m_RewardCallBackAction = null;
                 m_RewardCallBackAction = i_Callback;
                 var options = new ShowOptions();
                 options.resultCallback = HandleShowResult;
@@ -77,12 +76,12 @@ public class UnityVideo
         }
         else if (i_Result == ShowResult.Skipped) 
         {
-            Debug.LogError(string.Format("UnityAds-HandleShowResult(), Video closed event received"));
+            Debug.LogError("UnityAds-HandleShowResult(), Video closed event received");
             GoogleAnalyticsV4.instance.LogEvent("Ads", "UnityVideoClosed", MediationAdapterClassName, 0);
         }
         else if (i_Result == ShowResult.Failed) 
         {
-            Debug.LogError(string.Format("UnityAds-HandleShowResult(), Video Failed to load event received"));
+            Debug.LogError("UnityAds-HandleShowResult(), Video Failed to load event received");
             GoogleAnalyticsV4.instance.LogEvent("Ads", "UnityVideoFailedToLoad", MediationAdapterClassName, 0);
         }
         // Runs for every result, undoing the mute that was set before the show.
@@ -91,9 +90,7 @@ public class UnityVideo
 
     public bool IsRewardVideoAvailable()
     {
-        bool v_RewardVideoAvailable = false;
         // IsReady is only asked once initialization has finished, for the placement that is shown.
-        v_RewardVideoAvailable = Advertisement.isInitialized && Advertisement.IsReady(m_PlacementId);
-        return v_RewardVideoAvailable;
+        return Advertisement.isInitialized && Advertisement.IsReady(m_PlacementId);
     }
 }
