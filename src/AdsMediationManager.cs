@@ -37,8 +37,8 @@ public class AdsMediationManager : Singleton<AdsMediationManager>
     /// </summary>
     private bool m_IsNoAdsPurchased { get { return Singleton<DataManager>.Instance.IsNoAds; } }
 
-    private string m_PlaceIdAndroid = "YOUR_UNITY_ADS_ANDROID_GAME_ID";
-    private string m_PlaceIdIOS = "YOUR_UNITY_ADS_IOS_GAME_ID";
+    private string m_GameIdAndroid = "YOUR_UNITY_ADS_ANDROID_GAME_ID";
+    private string m_GameIdIOS = "YOUR_UNITY_ADS_IOS_GAME_ID";
 
     private int m_TestSuiteDebugCounterClick;
 
@@ -72,7 +72,7 @@ public class AdsMediationManager : Singleton<AdsMediationManager>
 
     public void InitUnityAds()
     {
-        UnityVideo.Init(m_PlaceIdAndroid, m_PlaceIdIOS, false);
+        UnityVideo.Init(m_GameIdAndroid, m_GameIdIOS, false);
     }
 
     /// <summary>

@@ -143,7 +143,7 @@ public class GameManager : Singleton<GameManager>
 
     private Dictionary<string, object> m_Memory = new Dictionary<string, object>();
 
-    private int m_LevelComplete;
+    private int m_LevelsCompleted;
 
     public int GameOverRoundsInterstitial
     {
@@ -377,12 +377,12 @@ public class GameManager : Singleton<GameManager>
         SetInitialRetryAmount();
         IsLevelCompleted = true;
 
-        m_LevelComplete++;
+        m_LevelsCompleted++;
 
         // A bonus lane opens every InGameGiftStep completed levels. With the defaults (show 10,
         // step 10) it opens at levels 10, 20, 30 and so on. Completing a bonus lane also
-        // increments m_LevelComplete.
-        if(m_LevelComplete - InGameGiftShowValue == 0)
+        // increments m_LevelsCompleted.
+        if(m_LevelsCompleted - InGameGiftShowValue == 0)
         {
             InGameGiftShowValue += InGameGiftStep;
             Debug.LogErrorFormat("Showing Gift, next gift on Strikes: {0}", InGameGiftShowValue);

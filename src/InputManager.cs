@@ -37,7 +37,7 @@ public class InputManager : Singleton<InputManager>
 
     private GameInputState m_CurrentState;
 
-    private Vector3 m_DummyVector3;
+    private Vector3 m_CurveSum;
     private RaycastHit m_DummyRaycastHit;
 
     [ReadOnly] public int m_TouchDownCounter = 0;
@@ -327,14 +327,14 @@ public class InputManager : Singleton<InputManager>
 
         // The curve axis is the force direction turned 90° about up. The signed angles are summed
         // along it, so opposite turns cancel and the sign picks the side.
-        CurveForceVector = m_DummyVector3 = (Quaternion.AngleAxis(90, Vector3.up) * ForceVector).normalized;
+        CurveForceVector = m_CurveSum = (Quaternion.AngleAxis(90, Vector3.up) * ForceVector).normalized;
         for (int i = 0; i < m_AnglesToFirstSegment.Count; i++)
         {
-            m_DummyVector3 += (CurveForceVector.normalized * m_AnglesToFirstSegment[i]);
+            m_CurveSum += (CurveForceVector.normalized * m_AnglesToFirstSegment[i]);
         }
 
         // The curve magnitude is clamped to [0, m_curveMaxForce].
-        CurveForceVector = (m_DummyVector3.normalized * Mathf.Clamp((m_DummyVector3.magnitude * m_drawCurveMultiplier), 0, m_curveMaxForce));
+        CurveForceVector = (m_CurveSum.normalized * Mathf.Clamp((m_CurveSum.magnitude * m_drawCurveMultiplier), 0, m_curveMaxForce));
 
     }
 }

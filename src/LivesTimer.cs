@@ -106,10 +106,10 @@ public class LivesTimer : Singleton<LivesTimer>
         // deadline gives negative parts.
         TimeSpan ts = m_TimeToCheck - DateTime.Now;
 
-        return GetCorrectString(ts.Minutes) + ":" + GetCorrectString(ts.Seconds);
+        return GetTwoDigitString(ts.Minutes) + ":" + GetTwoDigitString(ts.Seconds);
     }
 
-    string GetCorrectString(int i_Value)
+    string GetTwoDigitString(int i_Value)
     {
         if (i_Value < 10)
             return "0" + i_Value;

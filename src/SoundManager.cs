@@ -44,8 +44,6 @@ public class SoundManager : Singleton<SoundManager>
 	#region Music
 	public void SetMusicMute(bool i_IsMute, bool i_Save = true)
 	{
-		// The SFX mute state is recorded from the UI source only, since all three SFX sources are
-		// always set together.
 		m_PrevMusicMuteState = MusicSource.mute;
 		MusicSource.mute = i_IsMute;
 
@@ -65,6 +63,8 @@ public class SoundManager : Singleton<SoundManager>
 	#region SFX
 	public void SetSFXMute(bool i_IsMute, bool i_Save = true)
 	{
+		// The SFX mute state is recorded from the UI source only, since all three SFX sources are
+		// always set together.
 		m_PrevSFXMuteState = SFXUIAudioSource.mute;
 		// One assignment keeps the game, UI and taunt sources in the same mute state.
 		SFXGameAudioSource.mute = SFXUIAudioSource.mute = SFXTauntAudioSource.mute = i_IsMute;

@@ -20,18 +20,18 @@ public class UnityVideo
     //Video Reward 
     private Action<string> m_RewardCallBackAction;
 
-    private string m_PlaceIdAndroid;
-    private string m_PlaceIdIOS;
+    private string m_GameIdAndroid;
+    private string m_GameIdIOS;
     
     private string m_GameId;
     
     private Action Callback;
 
-    public void Init(string i_PlaceIDAndroid, string i_PlaceIDIos, bool i_TestAds = false)
+    public void Init(string i_GameIdAndroid, string i_GameIdIOS, bool i_TestAds = false)
     {
-        m_PlaceIdAndroid = i_PlaceIDAndroid;
-        m_PlaceIdIOS = i_PlaceIDIos;
-        m_GameId = Application.platform == RuntimePlatform.IPhonePlayer ? m_PlaceIdIOS : m_PlaceIdAndroid;
+        m_GameIdAndroid = i_GameIdAndroid;
+        m_GameIdIOS = i_GameIdIOS;
+        m_GameId = Application.platform == RuntimePlatform.IPhonePlayer ? m_GameIdIOS : m_GameIdAndroid;
         Debug.LogErrorFormat("UnityAds Init with: {0}", m_GameId);
         Advertisement.Initialize(m_GameId, i_TestAds);
     }
