@@ -48,36 +48,36 @@ public class Buy3Pack : MonoBehaviour
             // Starts at a random index, then walks forward with wraparound to the first item that
             // is not owned and not already chosen.
             var l_RandomStart = Random.Range(0, StoreScreen.ShopItems.Length);
-            var l_RandomEndless = l_RandomStart;
+            var l_ItemIndex = l_RandomStart;
             while (DataManager.Instance.LoadUnique(
-                StoreScreen.ShopItems[l_RandomEndless].DataType.ToString() +
-                StoreScreen.ShopItems[l_RandomEndless].ObjectName) ||
-                   CheckPreviousChosenItems(i, l_RandomEndless))
+                StoreScreen.ShopItems[l_ItemIndex].DataType.ToString() +
+                StoreScreen.ShopItems[l_ItemIndex].ObjectName) ||
+                   CheckPreviousChosenItems(i, l_ItemIndex))
             {
-                l_RandomEndless += 1;
-                if (l_RandomEndless == StoreScreen.ShopItems.Length)
+                l_ItemIndex += 1;
+                if (l_ItemIndex == StoreScreen.ShopItems.Length)
                 {
-                    l_RandomEndless = 0;
+                    l_ItemIndex = 0;
                 }
 
                 // After a full lap with no free item, the start index is kept even if owned or
                 // repeated.
-                if (l_RandomEndless == l_RandomStart)
+                if (l_ItemIndex == l_RandomStart)
                 {
                     break;
                 }
             }
 
-            m_ChosenItems[i] = l_RandomEndless;
+            m_ChosenItems[i] = l_ItemIndex;
         }
         DrawItems();
     }
 
-    private bool CheckPreviousChosenItems(int i_Index, int i_Final)
+    private bool CheckPreviousChosenItems(int i_Slot, int i_ItemIndex)
     {
-        for (int i = 0; i < i_Index; i++)
+        for (int i = 0; i < i_Slot; i++)
         {
-            if (i_Final == m_ChosenItems[i])
+            if (i_ItemIndex == m_ChosenItems[i])
             {
                 return true;
             }
